@@ -14,7 +14,8 @@ namespace Gyro
         Fireball,
         SpeedRay,
         Evo,
-        Nova9
+        Nova9,
+        LOCKED
     };
 
     public static class GyroSphereNames
