@@ -55,7 +55,7 @@ namespace CaltaLia
         public static Vector3 WorldPositionForRectTransform(RectTransform rt, Camera cam, float distanceFromCamera)
         {
             Ray ray = new Ray(cam.transform.position, rt.position - cam.transform.position);
-            Plane plane = new Plane(cam.transform.forward, cam.transform.TransformDirection(Vector3.forward * distanceFromCamera));
+            Plane plane = new Plane(cam.transform.forward, cam.transform.TransformPoint(Vector3.forward * distanceFromCamera));
             float distance;
             plane.Raycast(ray, out distance);
             return ray.GetPoint(distance);

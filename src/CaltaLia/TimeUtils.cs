@@ -33,7 +33,7 @@ namespace CaltaLia
             timeInSeconds = timeInSeconds.Round_();
             minutes = Mathf.FloorToInt(timeInSeconds) / 60;
             seconds = Mathf.FloorToInt(timeInSeconds) % 60;
-            hundreds = (int)((timeInSeconds - (int)timeInSeconds) * 100);
+            hundreds = Mathf.RoundToInt((timeInSeconds - (int)timeInSeconds) * 100);
         }
 
         /// <summary>

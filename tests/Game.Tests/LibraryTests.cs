@@ -156,7 +156,7 @@ public class LibraryTests : WorldTest
     public void TimeUtilsWithTimeHack()
     {
         Equal("1:02:05.50", GetTimeString(3725.499f, true, true));
-        Equal("05", GetHundreds(2.05f));
+        Equal(("05", "00:02.05"), (GetHundreds(2.05f), GetTimeString(2.05f, false, true)));
         var now = new DateTime(2024, 1, 1, 12, 0, 0, DateTimeKind.Utc);
         TimeHack.SimulatedNow = now; TimeHack.active = true;
         long later = now.AddSeconds(90).ToBinary();
