@@ -111,7 +111,7 @@ namespace Gyro
         // Utility
         //-------------------------------------------------
 
-        private void SetCurrentIndex(int index)
+        protected void SetCurrentIndex(int index)
         {
 
             currentIndex = index;

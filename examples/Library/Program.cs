@@ -1,0 +1,45 @@
+using System;
+using CaltaLia;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+// A small scene of the generic components: built, run for 75 frames, then what each shows.
+var fps = new GameObject("FPS").AddComponent<HudFPS>();
+var stats = new GameObject("Stats").AddComponent<HudStats>();
+stats.textStats = new GameObject("StatsText").AddComponent<Text>();
+stats.buttonRefresh = new GameObject("Refresh").AddComponent<Button>();
+stats.eventSystem = new GameObject("EventSystem");
+stats.eventSystem.SetActive(false);
+stats.eventSystem.AddComponent<EventSystem>();
+var coins = new GameObject("Coins").AddComponent<CurrencyDisplay>();
+coins.valueField = new GameObject("Value").AddComponent<TextMeshProUGUI>();
+var xp = new GameObject("XP").AddComponent<XPLevelProgressBar>();
+xp.progress = new GameObject("Bar").AddComponent<UIAngledProgress>();
+xp.progress.fillImage = new GameObject("Fill").AddComponent<Image>();
+xp.value = 0.25f;
+var moved = new GameObject("Moved");
+moved.transform.position = new Vector3(1f, 2f, 3f);
+moved.AddComponent<ResetTransformOnAwake>();
+var box = new GameObject("Box");
+box.AddComponent<MeshRenderer>();
+box.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new Vector3[24], triangles = new int[36] };
+box.AddComponent<BoxCollider>();
+var test = new GameObject("Test").AddComponent<Test>();
+test.version = "1.2.3";
+test.convert = true;
+
+coins.SetValue(120);
+coins.AddValue(30);
+Engine.Run(75);
+Console.WriteLine("FPS: " + fps.GetComponent<Text>().text);
+Console.WriteLine("Stats:\n" + stats.textStats.text);
+Console.WriteLine("Coins: " + coins.valueField.text + ", pulse done at scale " + coins.valueField.transform.localScale.x);
+Console.WriteLine("XP bar fill: " + xp.progress.fillValue);
+xp.SetValue(1.3f);
+Console.WriteLine("XP bar fill after SetValue(1.3): " + xp.progress.fillValue);
+Console.WriteLine("Moved object reset to " + moved.transform.position);
+Console.WriteLine("Test: version " + test.version + " is " + test.versionInt);
+Console.WriteLine("TimeUtils: 75.5 s is " + TimeUtils.GetTimeString(75.5f, false, true));
+Console.WriteLine("Utils: place 2 is " + Utils.FormatNumeral(2));
