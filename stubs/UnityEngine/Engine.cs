@@ -38,8 +38,6 @@ namespace UnityEngine
         /// </summary>
         internal static event Action resetting;
 
-        internal static Action<float> physicsStep;
-
         /// <summary>
         /// One frame: Start, fixed steps with physics, Update, coroutines, Invoke, LateUpdate,
         /// end-of-frame coroutines, destruction, scene load.
@@ -51,7 +49,7 @@ namespace UnityEngine
             while (Time.BeginFixedStep())
             {
                 Send("FixedUpdate");
-                physicsStep?.Invoke(Time.fixedDeltaTime);
+                Physics.Simulate(Time.fixedDeltaTime);
                 ResumeCoroutines(c => c.waitingFor is WaitForFixedUpdate);
             }
             Time.EndFixedSteps();
