@@ -150,6 +150,11 @@ namespace Gyro
 			physicalSphere.handling = value;
 		}
 		
+		void Update()
+		{
+			CheckCameraModeChange();
+		}
+
 		void CheckCameraModeChange()
 		{
 			// Shift+V cycles camera modes; some modes take input away from the player, so
