@@ -46,7 +46,8 @@ namespace UnityEngine
         internal override bool Overlaps(Vector3 c, float r) => (ClosestPoint(c) - c).magnitude <= r;
 
         /// <summary>
-        /// Normal from the box to the sphere; depth: how far the sphere must move along it.
+        /// Normal from the box to the sphere; depth: how far the sphere must move along it. A
+        /// sphere within 1 mm touches, so one resting on two boxes touches both.
         /// </summary>
         internal bool Touch(Vector3 c, float r, out Vector3 point, out Vector3 normal, out float depth)
         {
@@ -56,7 +57,7 @@ namespace UnityEngine
             normal = distance > 1e-5f ? d / distance : Vector3.zero;
             depth = r - distance;
             if (distance > 1e-5f)
-                return distance < r;
+                return distance < r + 1e-3f;
             Vector3 lo = c - mid + extents, hi = mid + extents - c;
             float best = float.MaxValue;
             for (int i = 0; i < 3; i++)

@@ -7,8 +7,8 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
-        static Dictionary<(Collider, Collider), Collision[]> contacts = new Dictionary<(Collider, Collider), Collision[]>();
-        static HashSet<(Collider, Collider)> triggers = new HashSet<(Collider, Collider)>();
+        static Dictionary<(Collider, Collider), Collision[]> contacts = new();
+        static HashSet<(Collider, Collider)> triggers = new();
 
         static Physics()
         {
@@ -105,7 +105,7 @@ namespace UnityEngine
             Rigidbody other = box.attachedRigidbody;
             Vector3 otherVelocity = other != null ? other.velocity : Vector3.zero;
             Vector3 relative = otherVelocity - body.velocity;
-            body.position += normal * depth;
+            body.position += normal * Mathf.Max(depth, 0f);
             float into = Vector3.Dot(body.velocity - otherVelocity, normal);
             if (into < 0f)
                 body.velocity -= normal * into;
