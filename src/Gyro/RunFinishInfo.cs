@@ -1,7 +1,8 @@
 namespace Gyro
 {
     /// <summary>
-    /// The result of a finished run; unlockedLevelID is 0 when the run opened no new level.
+    /// The result of a finished run; completed when it passed every checkpoint, unlockedLevelID is 0
+    /// when it opened no new level.
     /// </summary>
     public class RunFinishInfo
     {
@@ -12,5 +13,6 @@ namespace Gyro
         public bool isNewBestTime;
         public int unlockedLevelID;
         public int deathCount;
+        public bool completed;
     }
 }

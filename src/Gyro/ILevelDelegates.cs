@@ -1,0 +1,7 @@
+namespace Gyro
+{
+    public class ILevelDelegates
+    {
+        public delegate void SoundEmitterCreated(SoundEmitter emitter);
+    }
+}
