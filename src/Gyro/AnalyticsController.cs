@@ -1,0 +1,6 @@
+namespace Gyro.AnalyticsEvent
+{
+    public class AnalyticsController
+    {
+    }
+}

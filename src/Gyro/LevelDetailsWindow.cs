@@ -1,0 +1,6 @@
+namespace Gyro
+{
+    public class LevelDetailsWindow : UIWindowScreen
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Gyro
+{
+    public class SoundController : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Gyro
+{
+    public class StateMenu : BaseState
+    {
+        public StateMenu(StateMachine stateMachine, SharedData shared) : base(stateMachine, shared)
+        {
+        }
+    }
+}
