@@ -5,7 +5,8 @@ namespace Gyro
 {
     /// <summary>
     /// The camera rig: in game mode it is placed each LateUpdate at the pose of the game pose
-    /// provider; theCamera, its child, carries the shake.
+    /// provider; theCamera, its child, carries the shake. It tells Gameplay when the followed
+    /// sphere has been falling for longer than fallTimeLimit.
     /// </summary>
     public class CameraOperator : Singleton<CameraOperator>
     {
@@ -16,6 +17,13 @@ namespace Gyro
         public enum Mode { game, still }
 
         public Camera theCamera;
+
+        /// <summary>
+        /// Seconds the followed sphere may fall before Gameplay is told it is lost.
+        /// </summary>
+        public float fallTimeLimit = 1.5f;
+
+        private float fallTime;
 
         private Mode mode = Mode.game;
         private bool active = true;
@@ -73,9 +81,16 @@ namespace Gyro
 
         void LateUpdate()
         {
-            if (active && mode == Mode.game && gamePoseProvider.gyroTarget != null)
+            GyroTarget target = gamePoseProvider.gyroTarget;
+            if (active && mode == Mode.game && target != null)
             {
                 Place(gamePoseProvider.GetPose());
+            }
+            fallTime = target != null && target.stateAir == GyroTarget.StatesAir.AIR_DESCENDING ? fallTime + Time.deltaTime : 0f;
+            if (fallTime > fallTimeLimit)
+            {
+                fallTime = 0f;
+                Gameplay.Instance.SphereIsFallingForQuiteSomeTime();
             }
 
             Vector3 offset = Vector3.zero;
