@@ -17,9 +17,10 @@ static class GameplayScene
     }
 
     /// <summary>
-    /// The sphere rests at the spawn point on ground from z -5 to 95 (top at y 0), the run started.
+    /// The sphere rests at the spawn point on ground from z -5 to 95 (top at y 0), or at the start
+    /// of the level given (built here), the run started.
     /// </summary>
-    public static Gameplay Play()
+    public static Gameplay Play(ILevel level = null)
     {
         var root = new GameObject("Root");
         root.SetActive(false);
@@ -35,8 +36,12 @@ static class GameplayScene
         root.SetActive(true);
         gameplay.Init();
         Engine.Step();
-        Box(new Vector3(0, -0.5f, 45), new Vector3(10, 1, 100));
-        gameplay.SetSpawnPoint(new OrientedPoint(new Vector3(0, 0.5f, 0), Quaternion.identity));
+        if (level == null)
+        {
+            Box(new Vector3(0, -0.5f, 45), new Vector3(10, 1, 100));
+        }
+        level?.Init();
+        gameplay.SetSpawnPoint(level?.GetStartSpawnPoint() ?? new OrientedPoint(new Vector3(0, 0.5f, 0), Quaternion.identity));
         gameplay.Respawn();
         gameplay.Activate();
         gameplay.SetInteractable(true);

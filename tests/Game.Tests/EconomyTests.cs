@@ -1,0 +1,162 @@
+using System.Linq;
+using Gyro;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests;
+
+public class EconomyTests : WorldTest
+{
+    static Economy Load()
+    {
+        var economy = new Economy();
+        economy.Init(ABTestSegments.OnboardingNotSegmented);
+        return economy;
+    }
+
+    static RunFinishInfo Finish(Economy economy, int levelID, float seconds, bool allCheckpoints = true)
+    {
+        Assert.Equal(StartSessionStatus.SUCCESS, economy.StartSession(levelID, new GameObjective(), 0));
+        economy.StartRun(null);
+        Engine.Run((int)(seconds * 4), 0.25f);
+        return economy.FinishRun(allCheckpoints);
+    }
+
+    [Fact]
+    public void TiltRunsLevel1FromStartThroughCheckpointsToFinishAndUnlocksLevel2()
+    {
+        Economy economy = Load();
+        Assert.Equal(StartSessionStatus.SUCCESS, economy.StartSession(1, new GameObjective(), 0));
+        ILevel level = ResourceHandler.LoadLevel(1, 1);
+        Gameplay gameplay = GameplayScene.Play(level);
+        SlotInfoVO slot = economy.GetSlotInfo(economy.GetUserSphere(0));
+        gameplay.SetMaxTopSpeed(slot.physicalInfo.maxTopSpeed);
+        gameplay.SetTopSpeed(slot.physicalInfo.topSpeed);
+        gameplay.SetHandling(slot.physicalInfo.handling);
+        RunFinishInfo info = null;
+        int frames = 0, started = -1;
+        gameplay.OnSphereStart += () => { economy.StartRun(level.GetCollectablesCount()); started = frames; };
+        gameplay.OnCheckpointReached += c => level.SetCheckpointActivated(c, true);
+        gameplay.OnCheckpointV2Reached += c => level.SetCheckpointV2Activated(c, true);
+        gameplay.OnFinishReached += () => info = economy.FinishRun(level.AllCheckpointsActivated());
+
+        Engine.SetAcceleration(new Vector3(0, 1, 0));
+        for (; frames < 900 && info == null; frames++)
+        {
+            Engine.Step();
+        }
+
+        Assert.Empty(Engine.exceptions);
+        Assert.True(info.completed && info.isNewBestTime);
+        Assert.InRange(info.gameTime, (frames - started - 2) * 1000 / 60, (frames - started) * 1000 / 60);
+        Assert.Equal(economy.GetLevelSettings(1).GetStarsCountForTime(info.gameTime), info.stars);
+        Assert.InRange(info.stars, 1, 3);
+        Assert.Equal(2, info.unlockedLevelID);
+        Assert.Equal(StartSessionStatus.SUCCESS, economy.StartSession(2, new GameObjective(), 0));
+    }
+
+    [Fact]
+    public void SessionNeedsAnUnlockedLevelAndAnOwnedSphere()
+    {
+        Economy economy = Load();
+        var objective = new GameObjective();
+
+        Assert.Equal(StartSessionStatus.FAIL_LEVEL_LOCKED, economy.StartSession(2, objective, 0));
+        Assert.Equal(StartSessionStatus.FAIL_NO_SPHERE_SELECTED, economy.StartSession(1, objective, 1));
+        Assert.Equal(StartSessionStatus.SUCCESS, economy.StartSession(1, objective, 0));
+        Assert.Equal(1, economy.GetSessionLevelID());
+        Assert.Same(objective, economy.GetSessionGameObjective());
+    }
+
+    [Fact]
+    public void GameTimeStopsWhilePausedAndAtTheFinish()
+    {
+        Economy economy = Load();
+        economy.StartSession(1, new GameObjective(), 0);
+        economy.StartRun(null);
+        Engine.Run(60);
+        economy.PauseRun(true);
+        Engine.Run(120);
+        Assert.InRange(economy.GetGameTime(), 999, 1001);
+
+        economy.PauseRun(false);
+        Engine.Run(30);
+        Assert.InRange(economy.GetGameTime(), 1499, 1501);
+        int time = economy.FinishRun(true).gameTime;
+        Engine.Run(30);
+        Assert.Equal(time, economy.GetGameTime());
+    }
+
+    [Fact]
+    public void FinishRunKeepsTheBestTimeAndStarsUnlocksTheNextLevelAndIsSaved()
+    {
+        Economy economy = Load();
+        RunFinishInfo info = Finish(economy, 1, 5, false);
+        Assert.True(info.bestTime == 0 && info.stars == 0 && info.unlockedLevelID == 0);
+        Assert.Equal(1, economy.GetLastUnlockedLevelID());
+
+        info = Finish(economy, 1, 10);
+        Assert.True(info.isNewBestTime && info.bestTime == 10000 && info.stars == 1 && info.unlockedLevelID == 2);
+        Assert.Same(info, economy.GetLastRunFinishInfo());
+        info = Finish(economy, 1, 12);
+        Assert.True(!info.isNewBestTime && info.bestTime == 10000 && info.unlockedLevelID == 0);
+        info = Finish(economy, 1, 6);
+        Assert.True(info.isNewBestTime && info.stars == 2);
+        Assert.Equal(3, Finish(economy, 1, 5).stars);
+
+        Engine.Reset();
+        economy = Load();
+        Assert.Equal(5000, economy.GetUserLevelDetails(1).bestTime);
+        Assert.Equal(3, economy.GetTotalNumberOfStars());
+        Assert.Equal(2, economy.GetLastUnlockedLevelID());
+    }
+
+    [Fact]
+    public void StarsOpenTheSecondArena()
+    {
+        Economy economy = Load();
+        Finish(economy, 1, 10);
+        Finish(economy, 2, 12);
+        Assert.Equal(3, economy.GetLastUnlockedLevelID());
+        Assert.Equal(StartSessionStatus.FAIL_LEVEL_LOCKED, economy.StartSession(3, new GameObjective(), 0));
+
+        Finish(economy, 1, 6);
+
+        Assert.Equal(new[] { 1, 2 }, economy.GetOpenedEnvironments());
+        Assert.Equal(StartSessionStatus.SUCCESS, economy.StartSession(3, new GameObjective(), 0));
+    }
+
+    [Fact]
+    public void SpheresUnlockByProgression()
+    {
+        Economy economy = Load();
+        Assert.Equal(GyroSphereModels.Hexadrone, economy.GetUserSpheres()[0].model);
+        Assert.Equal(5, economy.GetSlotsInfo().Count(slot => slot == null));
+        Assert.Null(economy.TryUnlockUserSphere());
+        Assert.False(economy.SetSelectedSphere(1));
+
+        Finish(economy, 1, 10);
+        GyroSphereData sphere = economy.TryUnlockUserSphere();
+
+        Assert.True(sphere.slotIndex == 1 && sphere.model == GyroSphereModels.Hornet);
+        Assert.Null(economy.TryUnlockUserSphere());
+        Assert.True(economy.SetSelectedSphere(1));
+        SlotInfoVO slot = economy.GetSlotsInfo()[1];
+        Assert.Equal(22f, slot.physicalInfo.maxTopSpeed);
+        Assert.Equal(17.45f, slot.physicalInfo.topSpeed, 3);
+        Assert.Equal(1.115f, slot.physicalInfo.handling, 3);
+        Engine.Reset();
+        Assert.Equal(1, Load().GetSelectedSphereData().slotIndex);
+    }
+
+    [Fact]
+    public void PlayerNameEmptyGivesTheDefaultLongIsCut()
+    {
+        Economy economy = Load();
+        Assert.Equal("PlayerName", economy.GetPlayerName());
+        economy.SetPlayerName("ABCDEFGHIJKLMNOPQ");
+        Assert.Equal("ABCDEFGHIJKLMNO", economy.GetPlayerName());
+        economy.SetPlayerName("");
+        Assert.Equal("PlayerName", economy.GetPlayerName());
+    }
+}
