@@ -1,3 +1,4 @@
+using TMPro;
 using UnityEngine;
 
 namespace Gyro
@@ -15,11 +16,32 @@ namespace Gyro
 
         public void Init(bool useHCMaterial, string playerName)
         {
-            GameObject bodyObject = new GameObject("Body");
-            bodyObject.AddComponent<MeshFilter>();
-            bodyObject.AddComponent<MeshRenderer>();
-            body = bodyObject.transform;
-            body.SetParent(transform, false);
+            body = Child("Body", transform, typeof(MeshFilter), typeof(MeshRenderer)).transform;
+
+            if (!string.IsNullOrEmpty(playerName))
+            {
+                GameObject nameTag = new GameObject("NameTag");
+                nameTag.SetActive(false);
+                nameTag.transform.SetParent(transform, false);
+                nameTag.transform.localPosition = Vector3.up * 0.8f;
+                var display = nameTag.AddComponent<PlayerNameSphereDisplay>();
+                display.name = playerName;
+                display.container = Child("Container", nameTag.transform);
+                display.bgLeft = Child("BgLeft", display.container.transform, typeof(SpriteRenderer));
+                display.bgCenter = Child("BgCenter", display.container.transform, typeof(SpriteRenderer));
+                display.bgRight = Child("BgRight", display.container.transform, typeof(SpriteRenderer));
+                display.nameLabel = Child("Label", display.container.transform, typeof(TextMeshPro)).GetComponent<TextMeshPro>();
+                // World units: a character is 0.1 wide, about the size of the background pieces.
+                display.nameLabel.fontSize = 0.2f;
+                nameTag.SetActive(true);
+            }
+        }
+
+        static GameObject Child(string name, Transform parent, params System.Type[] components)
+        {
+            GameObject child = new GameObject(name, components);
+            child.transform.SetParent(parent, false);
+            return child;
         }
 
         public void SetLevels(int tireLevel, int bodyLevel, int coreLevel)

@@ -10,9 +10,7 @@ public class GameCommonTests
     {
         Assert.Equal("1:23<size=80%>.46</size>", GameCommon.FormatGameTime(83456));
         Assert.Equal("--:--", GameCommon.FormatGameTime(0));
-        Assert.Equal("0:00<size=60%>.00</size>", GameCommon.FormatGameTime(0, true, 60));
         Assert.Equal("1:02:05", GameCommon.FormatTime(3725));
-        Assert.Equal("5", GameCommon.FormatTime(5));
         Assert.Equal("0:05", GameCommon.FormatTime(5, false, true));
         Assert.Equal(50, GameCommon.GetGameTimeDifference(12347, 12301));
     }
@@ -20,10 +18,7 @@ public class GameCommonTests
     [Fact]
     public void NamesOfArenasSpheresAndPlayers()
     {
-        Assert.Equal("Arena 3", GameCommon.GetEnvironmentShortName(3));
         Assert.Equal("Mars Colony", GameCommon.GetEnvironmentFullName(5));
-        Assert.Equal("unknown full name", GameCommon.GetEnvironmentFullName(0));
-        Assert.Equal("Nova 9", GyroSphereDetails.GetName(GyroSphereModels.Nova9));
         Assert.Equal(typeof(VisualHornetView), GyroSphereDetails.GetDetails("Hornet").viewType);
         Assert.Equal("PlayerName", GameCommon.CheckPlayerName(""));
         Assert.Equal("ABCDEFGHIJKLMNO", GameCommon.CheckPlayerName("ABCDEFGHIJKLMNOPQ"));

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 using Gyro;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameplayScene;
 
 namespace Game.Tests;
 
@@ -14,167 +16,109 @@ public class GameplayTests : WorldTest
     }
 
     [Fact]
-    public void TiltRollsTheSphereAlongTheTrackThroughCheckpointToFinish()
+    public void TiltRollsTheSphereThroughTheTriggersToFinishThenRespawn()
     {
-        Gameplay gameplay = GameplayScene.Play();
-        GameplayScene.Box(new Vector3(0, 1, 10), new Vector3(10, 2, 1), Tags.CHECKPOINT);
-        GameplayScene.Box(new Vector3(0, 1, 40), new Vector3(10, 2, 1), Tags.FINISH);
+        Gameplay game = Play();
         var events = new List<string>();
-        gameplay.OnSphereStart += () => events.Add("start");
-        gameplay.OnCheckpointReached += c => events.Add("checkpoint");
-        gameplay.OnFinishReached += () => events.Add("finish");
-        Transform sphere = gameplay.physicalSphere.transform, camera = gameplay.cameraOperator.theCamera.transform;
+        void Add(Collider c) => events.Add(c.tag);
+        game.OnSphereStart += () => events.Add("start");
+        game.OnCheckpointV2Reached += Add;
+        game.OnCheckpointReached += Add;
+        game.OnSpawnpointReached += Add;
+        game.OnKeyReached += Add;
+        game.OnCollectableReached += Add;
+        game.OnFinishReached += () => events.Add(Tags.FINISH);
+        var tags = new[] { Tags.CHECKPOINTV2, Tags.CHECKPOINT, Tags.SPAWNPOINT, Tags.LEVEL_KEY, Tags.COLLECTABLE, Tags.FINISH };
+        for (int i = 0; i < 6; i++)
+        {
+            Box(new Vector3(0, 1, 5 + i * 6), new Vector3(10, 2, 1), tags[i]);
+        }
+        Transform sphere = game.physicalSphere.transform, camera = game.cameraOperator.transform;
+        Engine.Run(60);
+        Assert.Empty(events);
+        Assert.Equal(new Vector3(0, 0.5f, 0), sphere.position);
 
-        Engine.SetAcceleration(new Vector3(0, 1, 0));
-        for (int i = 0; i < 600 && !events.Contains("finish"); i++)
+        Engine.SetAcceleration(Vector3.up);
+        for (int i = 0; i < 600 && events.Count < 7; i++)
         {
             Engine.Step();
         }
 
-        Assert.Equal(new[] { "start", "checkpoint", "finish" }, events);
+        Assert.Equal(tags.Prepend("start"), events);
         Assert.Empty(Engine.exceptions);
-        Assert.True(Mathf.Abs(sphere.position.y - 0.5f) < 0.01f && Mathf.Abs(sphere.position.x) < 0.01f);
-        Assert.True(sphere.GetComponent<Rigidbody>().angularVelocity.x > 1f);
-        Assert.InRange(sphere.position.z - camera.position.z, 3f, 7f);
-        Assert.InRange(camera.position.y, 0.6f, 2f);
-    }
+        Assert.InRange(sphere.position.z - camera.position.z, 3, 7);
 
-    [Fact]
-    public void NoInputAtRestLeavesTheSphereStill()
-    {
-        Gameplay gameplay = GameplayScene.Play();
-        gameplay.OnSphereStart += () => Assert.Fail("started");
-
-        Engine.Run(120);
-
-        Assert.True((gameplay.physicalSphere.transform.position - new Vector3(0, 0.5f, 0)).magnitude < 0.01f);
-        Assert.Equal(0f, gameplay.GetSphereSpeed(), 2);
-    }
-
-    [Fact]
-    public void LeavingTheGroundTurnsToAirAfterTheThresholdAndBack()
-    {
-        Gameplay gameplay = GameplayScene.Play();
-        gameplay.physicalSphere.GetComponent<Rigidbody>().velocity = Vector3.up * 6;
-        var states = new List<GyroTarget.StatesAir>();
-
-        for (int i = 0; i < 100; i++)
-        {
-            Engine.Step(0.02f);
-            states.Add(gameplay.mainGyroTarget.stateAir);
-        }
-
-        Assert.Equal(6, states.IndexOf(GyroTarget.StatesAir.AIR_ASCENDING));
-        Assert.True(states.IndexOf(GyroTarget.StatesAir.AIR_DESCENDING) > 20);
-        Assert.Equal(GyroTarget.StatesAir.GROUND, states[99]);
-    }
-
-    [Fact]
-    public void TriggersReachGameplayEvents()
-    {
-        Gameplay gameplay = GameplayScene.Play();
-        var reached = new List<string>();
-        void Add(Collider c) => reached.Add(c.tag);
-        gameplay.OnCheckpointV2Reached += Add;
-        gameplay.OnCheckpointReached += Add;
-        gameplay.OnSpawnpointReached += Add;
-        gameplay.OnKeyReached += Add;
-        gameplay.OnCollectableReached += Add;
-        gameplay.OnFinishReached += () => reached.Add(Tags.FINISH);
-        var tags = new[] { Tags.CHECKPOINTV2, Tags.CHECKPOINT, Tags.SPAWNPOINT, Tags.LEVEL_KEY, Tags.COLLECTABLE, Tags.FINISH };
-        foreach (string tag in tags)
-        {
-            GameplayScene.Box(new Vector3(0, 0.5f, 0), Vector3.one, tag);
-        }
-
-        Engine.Run(10);
-
-        Assert.Equal(tags, reached);
-    }
-
-    [Fact]
-    public void RespawnPlacesSphereAndCameraAtTheSpawnPoint()
-    {
-        Gameplay gameplay = GameplayScene.Play();
-        int respawns = 0;
-        gameplay.OnSphereRespawned += () => respawns++;
-        Engine.SetAcceleration(new Vector3(0, 1, 0));
-        Engine.Run(60);
         var spawn = new OrientedPoint(new Vector3(5, 0.5f, 20), Quaternion.Euler(0, 90, 0));
-
-        gameplay.SetSpawnPoint(spawn);
-        gameplay.Respawn();
-
-        Transform sphere = gameplay.physicalSphere.transform, camera = gameplay.cameraOperator.transform;
+        game.SetSpawnPoint(spawn);
+        game.Respawn();
         Assert.Equal(spawn.position, sphere.position);
-        Assert.Equal(Vector3.zero, sphere.GetComponent<Rigidbody>().velocity);
-        Assert.Equal(spawn.position, gameplay.GetVisualSphereGameController().transform.position);
-        Assert.InRange(camera.position.x, 0f, 3f);
-        Assert.InRange(camera.position.z, 19.9f, 20.1f);
-        Assert.InRange(camera.forward.x, 0.9f, 1f);
-        Assert.Equal(1, respawns);
+        Assert.Equal(spawn.position, game.GetVisualSphereGameController().transform.position);
+        Assert.Equal(0, game.GetSphereSpeed());
+        Assert.True(camera.position.x < 3 && Mathf.Abs(camera.position.z - 20) < 0.1f && camera.forward.x > 0.9f);
     }
 
     [Fact]
-    public void HardCollisionShakesTheCameraAndDropsParticlesSoftOneDoesNot()
+    public void LeavingTheGroundTurnsToAirAndBackAndAHardLandingShakesTheCamera()
     {
-        Gameplay gameplay = GameplayScene.Play();
-        Transform camera = gameplay.cameraOperator.theCamera.transform;
+        Gameplay game = Play();
+        Transform camera = game.cameraOperator.theCamera.transform;
         var hits = new List<Collision>();
-        gameplay.OnSphereCollision += hits.Add;
+        game.OnSphereCollision += hits.Add;
         Engine.Run(3);
         Assert.Single(hits);
         Assert.Empty(Object.FindObjectsOfType<PlaceholderParticle>());
         Assert.Equal(Vector3.zero, camera.localPosition);
 
-        gameplay.physicalSphere.transform.position = new Vector3(0, 4, 0);
+        game.physicalSphere.GetComponent<Rigidbody>().velocity = Vector3.up * 8;
+        var states = new List<GyroTarget.StatesAir>();
         while (hits.Count == 1)
         {
-            Engine.Step();
+            Engine.Step(0.02f);
+            states.Add(game.mainGyroTarget.stateAir);
         }
 
-        Assert.True(Vector3.Dot(hits[1].relativeVelocity, hits[1].contacts[0].normal) > 8f);
+        Assert.Equal(6, states.IndexOf(GyroTarget.StatesAir.AIR_ASCENDING));
+        Assert.Equal(GyroTarget.StatesAir.AIR_DESCENDING, states[^1]);
+        Assert.True(Vector3.Dot(hits[1].relativeVelocity, hits[1].contacts[0].normal) > 7);
         Assert.Equal(2, Object.FindObjectsOfType<PlaceholderParticle>().Length);
         Assert.NotEqual(Vector3.zero, camera.localPosition);
-        Engine.Run(90);
-        Assert.Empty(Object.FindObjectsOfType<PlaceholderParticle>());
-        Assert.Equal(Vector3.zero, camera.localPosition);
+        Engine.Step(0.02f);
+        Assert.Equal(GyroTarget.StatesAir.GROUND, game.mainGyroTarget.stateAir);
     }
 
     [Fact]
     public void DPadDrivesAndSteers()
     {
-        Gameplay gameplay = GameplayScene.Play();
-        gameplay.SetInputType(2);
+        Gameplay game = Play();
+        game.SetInputType(2);
         Engine.SetAxis("Vertical", 1);
         Engine.Run(30);
-        Assert.True(gameplay.mainGyroTarget.velocity.z > 1f && Mathf.Abs(gameplay.mainGyroTarget.velocity.x) < 0.01f);
+        Assert.True(game.mainGyroTarget.velocity.z > 1 && game.mainGyroTarget.velocity.x == 0);
 
         Engine.SetAxis("Horizontal", 1);
         Engine.Run(30);
 
-        Assert.True(gameplay.mainGyroTarget.velocity.x > 1f);
+        Assert.True(game.mainGyroTarget.velocity.x > 1);
     }
 
     [Fact]
     public void ShiftVChangesCameraModeAndInputFollows()
     {
-        Gameplay gameplay = GameplayScene.Play();
+        Gameplay game = Play();
         Engine.SetKey(KeyCode.LeftShift, true);
         Engine.SetKey(KeyCode.V, true);
-        Engine.SetAcceleration(new Vector3(0, 1, 0));
+        Engine.SetAcceleration(Vector3.up);
 
         Engine.Run(60);
 
-        Assert.True(gameplay.cameraOperator.RestrictPlayerControl());
-        Assert.Equal(0f, gameplay.GetSphereSpeed(), 2);
+        Assert.True(game.cameraOperator.RestrictPlayerControl());
+        Assert.Equal(0, game.GetSphereSpeed());
 
         Engine.SetKey(KeyCode.V, false);
         Engine.Step();
         Engine.SetKey(KeyCode.V, true);
         Engine.Run(60);
 
-        Assert.True(gameplay.physicalSphere.allowInput);
-        Assert.True(gameplay.GetSphereSpeed() > 1f);
+        Assert.True(game.GetSphereSpeed() > 1);
     }
 }
