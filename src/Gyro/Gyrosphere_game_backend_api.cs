@@ -8,7 +8,7 @@ namespace Gyro
         /// Relative endpoint paths below are appended to this base, so it keeps its trailing slash
         /// and they have no leading one.
         /// </summary>
-        public const string urlBase = "https://play.game-backend.example/GyroSphereEvolutionBackend/";
+        public static string urlBase = "https://play.game-backend.example/GyroSphereEvolutionBackend/";
 
         public const string urlGetInventory = "api/getinventory";
         public const string urlSaveInventory = "api/saveinventory";

@@ -1,8 +1,206 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Gyro
 {
+    /// <summary>
+    /// The game's sounds: music by state on one source, one-shots on another, and in a level a
+    /// rolling loop whose pitch and volume follow the sphere's speed. Volumes are saved.
+    /// </summary>
     public class SoundController : MonoBehaviour
     {
+        [Serializable]
+        private class Volumes
+        {
+            public float sound = 1f;
+            public float music = 1f;
+        }
+
+        private static readonly string[] effectNames = { "Checkpoint", "Spawnpoint", "Death", "Collision", "Start", "Unlock" };
+
+        public Gameplay gameplay;
+
+        private AudioSource music;
+        private AudioSource effects;
+        private AudioSource rolling;
+        private Volumes volumes = new Volumes();
+        private readonly Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
+        private readonly List<SoundEmitter> emitters = new List<SoundEmitter>();
+        private BackgroundMusicState musicState;
+        private int environment;
+        private float topSpeed = 1f;
+        private bool inLevel;
+
+        public float SoundVolume
+        {
+            get { return volumes.sound; }
+            set { volumes.sound = value; ApplyVolumes(); }
+        }
+
+        public float MusicVolume
+        {
+            get { return volumes.music; }
+            set { volumes.music = value; ApplyVolumes(); }
+        }
+
+        private void Awake()
+        {
+            music = gameObject.AddComponent<AudioSource>();
+            effects = gameObject.AddComponent<AudioSource>();
+            rolling = gameObject.AddComponent<AudioSource>();
+            music.loop = rolling.loop = true;
+        }
+
+        private void OnEnable()
+        {
+            UIPublicEvents.OnUISphereUnlocked += OnSphereUnlocked;
+        }
+
+        private void OnDisable()
+        {
+            UIPublicEvents.OnUISphereUnlocked -= OnSphereUnlocked;
+        }
+
+        public void Init()
+        {
+            JsonUtility.FromJsonOverwrite(UserPrefs.GetString(PlayerPrefsKeys.STORED_SOUNDCONTROLLER_DATA, "{}"), volumes);
+            foreach (string name in effectNames)
+            {
+                clips[name] = Load(name);
+            }
+            ApplyVolumes();
+        }
+
+        public void SetBackgroundMusicState(BackgroundMusicState state)
+        {
+            if (state != musicState)
+            {
+                musicState = state;
+                Debug.Log("Music: " + state);
+                PlayMusic();
+            }
+        }
+
+        /// <summary>
+        /// Each arena has its own gameplay music.
+        /// </summary>
+        public void PrepareForEnvironment(int environment)
+        {
+            this.environment = environment;
+            PlayMusic();
+        }
+
+        public void PrepareForSphere(GyroSphereData sphere)
+        {
+            rolling.clip = Load("Roll" + sphere.model);
+        }
+
+        public void SetTopSpeed(float topSpeed)
+        {
+            this.topSpeed = topSpeed;
+        }
+
+        public void EnterLevel()
+        {
+            inLevel = true;
+            rolling.volume = 0f;
+            rolling.Play();
+        }
+
+        public void ExitLevel()
+        {
+            inLevel = false;
+            rolling.Stop();
+            emitters.Clear();
+        }
+
+        public void OnPause()
+        {
+            rolling.Pause();
+        }
+
+        public void OnResume()
+        {
+            rolling.UnPause();
+        }
+
+        public void OnCheckpoint()
+        {
+            PlayEffect("Checkpoint");
+        }
+
+        public void OnSpawnPoint()
+        {
+            PlayEffect("Spawnpoint");
+        }
+
+        public void OnSphereDeath()
+        {
+            PlayEffect("Death");
+        }
+
+        public void OnSphereStartMoving()
+        {
+            PlayEffect("Start");
+        }
+
+        /// <summary>
+        /// Louder the harder the hit.
+        /// </summary>
+        public void OnSphereCollision(Collision collision)
+        {
+            PlayEffect("Collision", Mathf.Clamp01(collision.relativeVelocity.magnitude / 10f));
+        }
+
+        public void OnSoundEmitterCreated(SoundEmitter emitter)
+        {
+            emitter.audioSource.clip = Load(emitter.type.ToString());
+            emitter.audioSource.volume = volumes.sound;
+            emitters.Add(emitter);
+        }
+
+        private void OnSphereUnlocked()
+        {
+            PlayEffect("Unlock");
+        }
+
+        private void Update()
+        {
+            if (inLevel)
+            {
+                float speed = Mathf.Clamp01(gameplay.GetSphereSpeed() / topSpeed);
+                rolling.pitch = 0.5f + speed;
+                rolling.volume = speed * volumes.sound;
+            }
+        }
+
+        private void PlayMusic()
+        {
+            AudioClip clip = Load(musicState == BackgroundMusicState.Gameplay ? "Arena" + environment : musicState.ToString());
+            if (music.clip != clip)
+            {
+                music.clip = clip;
+                music.Play();
+            }
+        }
+
+        private void PlayEffect(string name, float volumeScale = 1f)
+        {
+            effects.PlayOneShot(clips[name], volumeScale);
+        }
+
+        private void ApplyVolumes()
+        {
+            effects.volume = volumes.sound;
+            music.volume = volumes.music;
+            emitters.ForEach(emitter => emitter.audioSource.volume = volumes.sound);
+            UserPrefs.SetString(PlayerPrefsKeys.STORED_SOUNDCONTROLLER_DATA, JsonUtility.ToJson(volumes));
+        }
+
+        private static AudioClip Load(string name)
+        {
+            return Resources.Load<AudioClip>("Sounds/" + name);
+        }
     }
 }

@@ -575,7 +575,7 @@ namespace Gyro
             go.Set(previousMissionType, null);
             StartSessionStatus status = economy.StartSession(levelId, go, sphereSlotIndex);
 
-            if (status == StartSessionStatus.Successful)
+            if (status == StartSessionStatus.SUCCESS)
             {
                 Reset();
                 Start();
