@@ -1,36 +1,29 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Gyro
 {
     /// <summary>
-    /// The game's sounds: music by state on one source, one-shots on another, and in a level a
-    /// rolling loop whose pitch and volume follow the sphere's speed. Volumes are saved.
+    /// Music by state on one source, one-shots on another, and in a level a rolling loop that
+    /// follows the sphere's speed. Volumes are saved.
     /// </summary>
     public class SoundController : MonoBehaviour
     {
-        [Serializable]
+        [System.Serializable]
         private class Volumes
         {
             public float sound = 1f;
             public float music = 1f;
         }
 
-        private static readonly string[] effectNames = { "Checkpoint", "Spawnpoint", "Death", "Collision", "Start", "Unlock" };
-
         public Gameplay gameplay;
 
-        private AudioSource music;
-        private AudioSource effects;
-        private AudioSource rolling;
+        private AudioSource music, effects, rolling;
         private Volumes volumes = new Volumes();
-        private readonly Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
         private readonly List<SoundEmitter> emitters = new List<SoundEmitter>();
         private BackgroundMusicState musicState;
         private int environment;
-        private float topSpeed = 1f;
-        private bool inLevel;
+        private float topSpeed;
 
         public float SoundVolume
         {
@@ -65,10 +58,6 @@ namespace Gyro
         public void Init()
         {
             JsonUtility.FromJsonOverwrite(UserPrefs.GetString(PlayerPrefsKeys.STORED_SOUNDCONTROLLER_DATA, "{}"), volumes);
-            foreach (string name in effectNames)
-            {
-                clips[name] = Load(name);
-            }
             ApplyVolumes();
         }
 
@@ -82,9 +71,6 @@ namespace Gyro
             }
         }
 
-        /// <summary>
-        /// Each arena has its own gameplay music.
-        /// </summary>
         public void PrepareForEnvironment(int environment)
         {
             this.environment = environment;
@@ -103,14 +89,11 @@ namespace Gyro
 
         public void EnterLevel()
         {
-            inLevel = true;
-            rolling.volume = 0f;
             rolling.Play();
         }
 
         public void ExitLevel()
         {
-            inLevel = false;
             rolling.Stop();
             emitters.Clear();
         }
@@ -145,9 +128,6 @@ namespace Gyro
             PlayEffect("Start");
         }
 
-        /// <summary>
-        /// Louder the harder the hit.
-        /// </summary>
         public void OnSphereCollision(Collision collision)
         {
             PlayEffect("Collision", Mathf.Clamp01(collision.relativeVelocity.magnitude / 10f));
@@ -167,7 +147,7 @@ namespace Gyro
 
         private void Update()
         {
-            if (inLevel)
+            if (rolling.isPlaying)
             {
                 float speed = Mathf.Clamp01(gameplay.GetSphereSpeed() / topSpeed);
                 rolling.pitch = 0.5f + speed;
@@ -185,16 +165,16 @@ namespace Gyro
             }
         }
 
-        private void PlayEffect(string name, float volumeScale = 1f)
+        private void PlayEffect(string name, float scale = 1f)
         {
-            effects.PlayOneShot(clips[name], volumeScale);
+            effects.PlayOneShot(Load(name), scale);
         }
 
         private void ApplyVolumes()
         {
             effects.volume = volumes.sound;
             music.volume = volumes.music;
-            emitters.ForEach(emitter => emitter.audioSource.volume = volumes.sound);
+            emitters.ForEach(e => e.audioSource.volume = volumes.sound);
             UserPrefs.SetString(PlayerPrefsKeys.STORED_SOUNDCONTROLLER_DATA, JsonUtility.ToJson(volumes));
         }
 
