@@ -40,11 +40,14 @@ namespace Backend
             return new BackendServer(port);
         }
 
+        /// <summary>
+        /// Serves until closed; a request whose client went away is dropped.
+        /// </summary>
         private async void Serve()
         {
-            try
+            while (listener.IsListening)
             {
-                while (true)
+                try
                 {
                     HttpListenerContext context = await listener.GetContextAsync();
                     if (context.Request.HttpMethod == "POST")
@@ -56,9 +59,9 @@ namespace Backend
                     context.Response.OutputStream.Write(Encoding.UTF8.GetBytes("{\"ok\":true}"));
                     context.Response.Close();
                 }
-            }
-            catch (Exception) when (!listener.IsListening)
-            {
+                catch (Exception)
+                {
+                }
             }
         }
 
