@@ -307,8 +307,8 @@ namespace Gyro
 
         public void SetAllCheckpointsActivated()
         {
-            checkpointStates = checkpointStates.Select(state => true).ToArray();
-            checkpointV2States = checkpointV2States.Select(state => true).ToArray();
+            checkpointStates = checkpointStates?.Select(state => true).ToArray();
+            checkpointV2States = checkpointV2States?.Select(state => true).ToArray();
         }
     }
 }

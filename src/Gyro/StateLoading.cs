@@ -1,4 +1,5 @@
 using System;
+using Gyro.AnalyticsEvent;
 using UnityEngine;
 
 namespace Gyro
@@ -24,11 +25,13 @@ namespace Gyro
             base.Enter();
             done = 0;
             gameplayLoaded = false;
+            shared.analyticsController.AnalyticsOnboarding.LogAction(OnboardingActionType.AppStarted, 0);
             steps = new Action[]
             {
                 UserPrefs.Init,
                 () => shared.economy.Init(ABTestSegments.OnboardingNotSegmented),
                 shared.fastestRaceManager.Load,
+                shared.soundController.Init,
                 () => shared.menuUI.Init(shared),
                 InitGameplay,
             };
@@ -50,6 +53,7 @@ namespace Gyro
             else if (gameplayLoaded)
             {
                 FireLoadProgressUpdate(1.1f);
+                shared.analyticsController.AnalyticsOnboarding.LogAction(OnboardingActionType.AppLoaded, 0);
                 stateMachine.ChangeState(typeof(StateMenu));
                 shared.menuUI.GoToMap();
             }

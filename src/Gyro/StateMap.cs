@@ -40,8 +40,9 @@ namespace Gyro
 
         private void OnSettings()
         {
-            shared.menuUI.ShowSettings(shared.economy.GetPlayerName(), false, 1, 1, mapScreen.settingsButton.transform.position);
-            shared.menuUI.settingsWindow.SetListeners(shared.economy.SetPlayerName, null, null);
+            SoundController sound = shared.soundController;
+            shared.menuUI.ShowSettings(shared.economy.GetPlayerName(), false, sound.SoundVolume, sound.MusicVolume, mapScreen.settingsButton.transform.position);
+            shared.menuUI.settingsWindow.SetListeners(shared.economy.SetPlayerName, volume => sound.SoundVolume = volume, volume => sound.MusicVolume = volume);
         }
     }
 }

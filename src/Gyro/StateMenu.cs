@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Gyro.AnalyticsEvent;
 using UnityEngine;
 
 namespace Gyro
@@ -42,6 +43,7 @@ namespace Gyro
         {
             base.Enter();
             shared.UI.HideTransitionScreen(0.2f);
+            shared.soundController.SetBackgroundMusicState(BackgroundMusicState.Map);
             SessionManager.SetSessionStatus(GameSessionStatus.Map);
             menuUI.OnSelectLevel += MenuUI_OnSelectLevel;
 
@@ -83,6 +85,7 @@ namespace Gyro
                 menuUI.lockedLevelWindow.Show();
                 return;
             }
+            shared.analyticsController.AnalyticsOnboarding.LogAction(OnboardingActionType.LevelXInfo, levelID);
             bool hasFastestRace = shared.fastestRaceManager.GetFastestRace(levelID, level.levelVersion) != null;
             menuUI.levelDetailsWindow.SetDetails(level, economy.GetUserLevelDetails(levelID), hasFastestRace);
             menuUI.levelDetailsWindow.SetListeners(ShowSelectSphere, WatchFastestRace, null);
@@ -91,6 +94,7 @@ namespace Gyro
 
         private void ShowSelectSphere()
         {
+            shared.analyticsController.AnalyticsOnboarding.LogAction(OnboardingActionType.LevelXSelectSphere, levelID);
             SelectCurrentSphereWindow window = menuUI.selectCurrentSphereWindow;
             int selected = economy.GetSelectedSphereSlotIndex();
             GyroSphereData[] progression = settings.spheres.Select((sphere, i) => new GyroSphereData { model = sphere.model, slotIndex = i, topSpeed = sphere.topSpeed, handling = sphere.handling }).ToArray();
@@ -108,6 +112,7 @@ namespace Gyro
 
         private void WatchFastestRace()
         {
+            shared.analyticsController.AnalyticsOnboarding.LogAction(OnboardingActionType.LevelXWatch, levelID);
             StartGame(MissionTypes.watchRecording, economy.GetSelectedSphereSlotIndex());
         }
 
@@ -122,7 +127,7 @@ namespace Gyro
                 shared.UI.ShowTransitionScreen(0.2f, () =>
                 {
                     menuUI.GoToEmpty();
-                    
+                    stateMachine.ChangeState(typeof(StateGame));
                 });
             }
         }
