@@ -1,0 +1,302 @@
+using System.Linq;
+using System.Threading;
+using Backend;
+using Gyro;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests;
+
+/// <summary>
+/// The game from its start, played by clicks and tilt.
+/// </summary>
+public class GameMainTests : WorldTest
+{
+    private readonly BackendServer backend = BackendServer.Start();
+    private readonly GameMain game;
+
+    public GameMainTests()
+    {
+        BackendConfig.urlBase = backend.url;
+        game = new GameObject("Main").AddComponent<GameMain>();
+        Frames(60);
+    }
+
+    public override void Dispose()
+    {
+        try
+        {
+            Assert.Empty(Engine.exceptions);
+        }
+        finally
+        {
+            backend.Dispose();
+            base.Dispose();
+        }
+    }
+
+    private static void Frames(int n) => Engine.Run(n);
+
+    /// <summary>
+    /// Active objects only.
+    /// </summary>
+    private static GameObject Find(string name) => Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(go => go.name == name);
+
+    private static void Click(string name)
+    {
+        Button button = Find(name)?.GetComponent<Button>();
+        Assert.True(button != null && button.IsInteractable(), name);
+        button.onClick.Invoke();
+        Frames(20);
+    }
+
+    private static string Text(string parent, string label) => Find(parent).GetComponentsInChildren<TMP_Text>().First(t => t.name == label).text;
+
+    private bool InMenu => game.stateMachine.CurrentState is StateMenu && Find("MapScreen") != null;
+
+    private void Play(int level)
+    {
+        Click("Level" + level);
+        Click("PlayButton");
+        Click("SelectButton");
+        Frames(40);
+        if (level == 1)
+        {
+            Assert.NotNull(Find("HelpGameplayWindow"));
+            Click("HelpCloseButton");
+        }
+    }
+
+    private static void Roll(int frames)
+    {
+        Engine.SetAcceleration(Vector3.up);
+        for (int i = 0; i < frames && Find("FinishScreen") == null; i++)
+        {
+            Engine.Step();
+        }
+        Engine.SetAcceleration(Vector3.zero);
+    }
+
+    private void FinishLevel1()
+    {
+        Play(1);
+        Roll(900);
+        Frames(40);
+        Assert.NotNull(Find("FinishScreen"));
+    }
+
+    /// <summary>
+    /// The uploads the backend received, waited for a moment.
+    /// </summary>
+    private string[] Uploads(int count)
+    {
+        SpinWait.SpinUntil(() => backend.Requests.Count >= count, 5000);
+        return backend.Requests.ToArray();
+    }
+
+    [Fact]
+    public void StartGoesToTheMapWithTheSplashGone()
+    {
+        Assert.Null(Find("Splash"));
+        Assert.Null(Find("TransitionScreen"));
+        Assert.True(InMenu);
+        Assert.Equal(GameSessionStatus.Map, SessionManager.CurrentSessionStatus);
+        Assert.Equal("First Roll", Text("Level1", "Label"));
+        Assert.Equal("Crumbling Bridge\n(locked)", Text("Level2", "Label"));
+        Assert.Null(Find("UnlockedArenaWindow"));
+    }
+
+    [Fact]
+    public void ALockedLevelShowsTheLockedWindow()
+    {
+        Click("Level3");
+        Assert.Equal("To open this level, finish Level 2 and have 3 stars.", Text("LockedLevelWindow", "Message"));
+        Click("LockedOkButton");
+        Assert.Null(Find("LockedLevelWindow"));
+        Assert.Null(Find("LevelDetailsWindow"));
+        Assert.True(InMenu);
+    }
+
+    [Fact]
+    public void SettingsChangeVolumesAndThePlayerName()
+    {
+        Click("SettingsButton");
+        Find("SoundSlider").GetComponent<Slider>().value = 0.55f;
+        Click("MusicButton");
+        Find("PlayerNameInput").GetComponent<TMP_InputField>().text = "Bob";
+        Click("SaveButton");
+        Click("SettingsCloseButton");
+        Assert.Null(Find("SettingsWindow"));
+
+        var sound = Object.FindObjectOfType<SoundController>();
+        Assert.Equal(0.5f, sound.SoundVolume, 3);
+        Assert.Equal(0f, sound.MusicVolume, 3);
+        Click("SettingsButton");
+        Assert.Equal("Bob", Find("PlayerNameInput").GetComponent<TMP_InputField>().text);
+        Assert.Equal(0.55f, Find("SoundSlider").GetComponent<Slider>().value, 3);
+    }
+
+    [Fact]
+    public void ChooseASphereAndPlayLevel1ToTheFinish()
+    {
+        Click("Level1");
+        Assert.Equal("--:--", Text("LevelDetailsWindow", "BestTime"));
+        Assert.False(Find("WatchButton").GetComponent<Button>().interactable);
+        Click("PlayButton");
+        Assert.Equal(GameSessionStatus.SelectSphere, SessionManager.CurrentSessionStatus);
+        Click("SelectButton");
+        Frames(40);
+        Assert.NotNull(Find("HelpGameplayWindow"));
+        Roll(60);
+        Assert.Equal(0f, game.shared.gameplay.GetSphereSpeed());
+        Click("HelpCloseButton");
+        Roll(900);
+        Frames(40);
+
+        string time = Text("FinishScreen", "Time");
+        Assert.Equal(GameCommon.FormatGameTime(game.shared.economy.GetUserLevelDetails(1).bestTime), time);
+        Assert.Equal(time, Text("FinishScreen", "BestTime"));
+        Assert.NotNull(Find("NewBest"));
+        Assert.Equal(3, Find("FinishScreen").GetComponentInChildren<StarsDisplay>().stars.Count(s => s.activeSelf));
+        Assert.True(GameRecordsHandler.LoadGameRecord(1).isValid);
+        Assert.Contains(Uploads(1), r => r.StartsWith("/api/saverace ") && r.Contains("\"levelID\":1") && r.Contains("\"status\":0"));
+        Click("MapButton");
+        Frames(20);
+        Assert.True(InMenu);
+        Assert.Equal("Crumbling Bridge", Text("Level2", "Label"));
+    }
+
+    [Fact]
+    public void PauseResumeRestartAndQuitFromPause()
+    {
+        Play(1);
+        Roll(60);
+        Click("PauseButton");
+        Assert.Equal(0f, Time.timeScale);
+        string paused = Text("GameTime", "Time");
+        Frames(30);
+        Assert.Equal(paused, Text("GameTime", "Time"));
+        Click("ResumeButton");
+        Assert.NotEqual(paused, Text("GameTime", "Time"));
+
+        Click("PauseButton");
+        Click("RestartButton");
+        Assert.Null(Find("PauseScreen"));
+        Assert.Equal(GameCommon.FormatGameTime(0, true), Text("GameTime", "Time"));
+        Assert.True(game.shared.gameplay.GetGyroTarget().position.z < 0.1f);
+
+        Roll(60);
+        Click("PauseButton");
+        Click("QuitButton");
+        Frames(20);
+        Assert.True(InMenu);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Contains(Uploads(1), r => r.Contains("\"status\":1"));
+    }
+
+    [Fact]
+    public void GoingToTheBackgroundMidRunPausesAndUploads()
+    {
+        Play(1);
+        Roll(60);
+        Engine.SendApplicationPause(true);
+        Frames(5);
+        Assert.NotNull(Find("PauseScreen"));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Contains(Uploads(1), r => r.Contains("\"status\":2"));
+        Engine.SendApplicationPause(false);
+        Click("ResumeButton");
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void FinishThenPlayAgainThenMap()
+    {
+        FinishLevel1();
+        Click("PlayAgainButton");
+        Assert.Null(Find("FinishScreen"));
+        Assert.Null(Find("HelpGameplayWindow"));
+        Roll(900);
+        Frames(40);
+        Assert.NotNull(Find("FinishScreen"));
+        Assert.Equal(2, Uploads(2).Length);
+        Click("MapButton");
+        Frames(20);
+        Assert.True(InMenu);
+    }
+
+    [Fact]
+    public void TheSphereWindowPlaysTheUnlockOfANewSphere()
+    {
+        FinishLevel1();
+        Click("MapButton");
+        Click("Level2");
+        Click("PlayButton");
+        var carousel = Object.FindObjectOfType<Carousel>();
+        var item = (SelectCurrentSphereCarouselItem)carousel.GetItem(1);
+        Assert.Equal(0, carousel.GetIndex());
+        Assert.NotEqual(Color.white, item.sphereImage.color);
+        Frames(120);
+        Assert.Equal(1, carousel.GetIndex());
+        Assert.Equal(Color.white, item.sphereImage.color);
+        Assert.Equal(0f, item.lockImage.color.a);
+        Click("SelectButton");
+        Frames(40);
+        Assert.Equal(1, game.shared.economy.GetSessionSphereIndex());
+    }
+
+    [Fact]
+    public void WatchTheFastestRaceAndLeaveByButtonAndByItsEnd()
+    {
+        FinishLevel1();
+        Click("MapButton");
+        Click("Level1");
+        Click("WatchButton");
+        Frames(40);
+        Assert.NotNull(Find("WatchExitButton"));
+        Assert.Null(Find("PauseButton"));
+        Click("WatchExitButton");
+        Frames(20);
+        Assert.True(InMenu);
+
+        Click("Level1");
+        Click("WatchButton");
+        Frames(400);
+        Assert.True(InMenu);
+        Assert.Single(Uploads(1));
+    }
+
+    [Fact]
+    public void APvpObjectiveWithARecordFilePlaysItsGhost()
+    {
+        FinishLevel1();
+        GameRecordsHandler.SaveToFile(GameRecordsHandler.LoadGameRecord(1), "opponent");
+        Click("MapButton");
+        var objective = new GameObjective();
+        objective.Set(MissionTypes.PVP, new PVPData { gameRecordName = "opponent", opponentModel = GyroSphereModels.Hornet });
+        Assert.Equal(StartSessionStatus.SUCCESS, game.shared.economy.StartSession(1, objective, 0));
+        game.shared.UI.ShowTransitionScreen(0.2f, () =>
+        {
+            game.shared.menuUI.GoToEmpty();
+            game.stateMachine.ChangeState(typeof(StateGame));
+        });
+        Frames(60);
+        Roll(60);
+        var ghost = Object.FindObjectsOfType<VisualSphereGameController>().Single(c => c != game.shared.gameplay.GetVisualSphereGameController());
+        Assert.Equal(GyroSphereDetails.GetName(GyroSphereModels.Hornet), ghost.name);
+        Assert.True(ghost.transform.position.z > 2f);
+    }
+
+    [Fact]
+    public void ANewArenaShowsItsNotice()
+    {
+        FinishLevel1();
+        Click("MapButton");
+        Assert.Equal("Arena 2", Text("UnlockedArenaWindow", "Arena"));
+        Assert.Equal(GameCommon.GetEnvironmentFullName(2), Text("UnlockedArenaWindow", "ArenaName"));
+        Click("ArenaOkButton");
+        Assert.Null(Find("UnlockedArenaWindow"));
+    }
+}
