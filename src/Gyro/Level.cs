@@ -101,6 +101,7 @@ namespace Gyro
             mainLight.transform.eulerAngles = data.lightAngles;
             mainLight.cullingMask = Layers.LightCullingMask;
             ResetLevel();
+            Debug.Log("Level " + levelID + " loaded");
             OnLoaded?.Invoke();
         }
 
@@ -255,9 +256,12 @@ namespace Gyro
             return GetPose(data.checkpointsV2[checkpointsV2.IndexOf(checkpointCollider)]);
         }
 
+        /// <summary>
+        /// V2 checkpoints are numbered after the ordinary ones, as the player meets them.
+        /// </summary>
         public int GetCheckpointV2Number(Collider checkpointCollider)
         {
-            return checkpointsV2.IndexOf(checkpointCollider);
+            return checkpoints.Count + checkpointsV2.IndexOf(checkpointCollider);
         }
 
         public void SetCheckpointV2Activated(Collider checkpointCollider, bool state)

@@ -30,7 +30,7 @@ public class LevelTests : WorldTest
         Assert.Equal(1, level.GetCheckpointNumber(second));
         Assert.True(level.IsCheckpointV2Spawnpoint(v2));
         Assert.Equal(new Vector3(0, 1.5f, 38), level.GetCheckpointV2Spawnpoint(v2).position);
-        Assert.Equal(0, level.GetCheckpointV2Number(v2));
+        Assert.Equal(2, level.GetCheckpointV2Number(v2));
         Assert.Equal(SoundEmitterType.MovingPlatform, Assert.Single(emitters).type);
         level.StartLevel();
         level.Pause(true);
