@@ -169,6 +169,27 @@ public class GameMainTests : WorldTest
     }
 
     [Fact]
+    public void FallingOffRespawnsAtTheLastSpawnpointAndCountsADeath()
+    {
+        Play(1);
+        GyroTarget sphere = game.shared.gameplay.GetGyroTarget();
+        Engine.SetAcceleration(Vector3.up);
+        for (int i = 0; i < 300 && sphere.position.z < 18; i++)
+        {
+            Engine.Step();
+        }
+        Engine.SetAcceleration(Vector3.right);
+        for (int i = 0; i < 400 && game.shared.economy.GetDeathCount() == 0; i++)
+        {
+            Engine.Step();
+        }
+        Engine.SetAcceleration(Vector3.zero);
+        Frames(60);
+        Assert.Equal(1, game.shared.economy.GetDeathCount());
+        Assert.True((sphere.position - new Vector3(0, 0.5f, 16)).magnitude < 0.1f);
+    }
+
+    [Fact]
     public void PauseResumeRestartAndQuitFromPause()
     {
         Play(1);
