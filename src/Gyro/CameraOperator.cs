@@ -46,6 +46,10 @@ namespace Gyro
         /// </summary>
         public void ChangeMode(Mode mode)
         {
+            if (this.mode != mode)
+            {
+                Debug.Log("Camera: " + mode);
+            }
             this.mode = mode;
             gamePoseProvider.Reset();
         }

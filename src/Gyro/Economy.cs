@@ -85,6 +85,7 @@ namespace Gyro
             ResetRun();
             runStarted = true;
             runStartTime = Time.time;
+            Debug.Log("Run started");
         }
 
         public void ResetRun()
@@ -246,6 +247,7 @@ namespace Gyro
         public void SetPlayerName(string playerName)
         {
             inventory.playerName = GameCommon.CheckPlayerName(playerName);
+            Debug.Log("Player name: " + inventory.playerName);
             Save();
         }
 

@@ -122,6 +122,7 @@ namespace Gyro
         private void ShowLabel(TextMeshProUGUI label, string text, ref Tween tween)
         {
             label.text = text;
+            Debug.Log(text);
             label.gameObject.SetActive(true);
             tween?.Kill();
             tween = DOTween.Sequence().AppendInterval(1.5f).AppendCallback(() => label.gameObject.SetActive(false)).SetUpdate(true);

@@ -47,7 +47,7 @@ namespace Gyro
                 onboarding.LogAction(OnboardingActionType.SphereUnlocked, levelID);
             }
 
-            Debug.Log("Finish: time " + GameCommon.FormatGameTime(info.gameTime) + " stars " + info.stars + " best " + GameCommon.FormatGameTime(info.bestTime));
+            Debug.Log(string.Format("Finish: time {0:0.00} s, stars {1}, best {2:0.00} s{3}", info.gameTime / 1000f, info.stars, info.bestTime / 1000f, info.unlockedLevelID > 0 ? ", level " + info.unlockedLevelID + " unlocked" : string.Empty));
             SessionManager.SetSessionStatus(GameSessionStatus.FinishAnimation);
             DOTween.Sequence().AppendInterval(1f).AppendCallback(() =>
             {

@@ -175,6 +175,7 @@ namespace Gyro
             effects.volume = volumes.sound;
             music.volume = volumes.music;
             emitters.ForEach(e => e.audioSource.volume = volumes.sound);
+            Debug.Log(string.Format("Volumes: sound {0:0.00}, music {1:0.00}", volumes.sound, volumes.music));
             UserPrefs.SetString(PlayerPrefsKeys.STORED_SOUNDCONTROLLER_DATA, JsonUtility.ToJson(volumes));
         }
 

@@ -28,6 +28,7 @@ namespace Gyro
 
         public override void Show(bool instant = false)
         {
+            UnityEngine.Debug.Log("Shown: " + name);
             gameObject.SetActive(true);
             if (shTransition != null)
             {
