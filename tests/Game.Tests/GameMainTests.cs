@@ -28,6 +28,11 @@ public class GameMainTests : WorldTest
     {
         try
         {
+            // Leaving a level takes its listeners off the game's static events.
+            if (game.stateMachine.CurrentState is StateGame)
+            {
+                game.stateMachine.ChangeState(typeof(StateMenu));
+            }
             Assert.Empty(Engine.exceptions);
         }
         finally
@@ -186,6 +191,15 @@ public class GameMainTests : WorldTest
         Engine.SetAcceleration(Vector3.zero);
         Frames(60);
         Assert.Equal(1, game.shared.economy.GetDeathCount());
+        Assert.True((sphere.position - new Vector3(0, 0.5f, 16)).magnitude < 0.1f);
+
+        // The respawn button counts only once the sphere moves again.
+        Click("RespawnButton");
+        Assert.Equal(1, game.shared.economy.GetDeathCount());
+        Roll(30);
+        Click("RespawnButton");
+        Assert.Equal(2, game.shared.economy.GetDeathCount());
+        Frames(40);
         Assert.True((sphere.position - new Vector3(0, 0.5f, 16)).magnitude < 0.1f);
     }
 
