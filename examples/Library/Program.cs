@@ -43,3 +43,4 @@ Console.WriteLine("Moved object reset to " + moved.transform.position);
 Console.WriteLine("Test: version " + test.version + " is " + test.versionInt);
 Console.WriteLine("TimeUtils: 75.5 s is " + TimeUtils.GetTimeString(75.5f, false, true));
 Console.WriteLine("Utils: place 2 is " + Utils.FormatNumeral(2));
+Console.WriteLine("GameCommon: 3725 s is " + Gyro.GameCommon.FormatTime(3725) + ", arena 2 is " + Gyro.GameCommon.GetEnvironmentFullName(2) + ", an empty name is " + Gyro.GameCommon.CheckPlayerName(""));

@@ -18,7 +18,8 @@ if (args.Length == 0)
     Console.WriteLine("usage: dotnet run --project examples/Play -- <script> [data folder]");
     return 1;
 }
-Application.persistentDataPath = args.Length > 1 ? args[1] : Path.Combine(Path.GetTempPath(), "gyro-play-" + Guid.NewGuid().ToString("N"));
+bool freshData = args.Length < 2;
+Application.persistentDataPath = freshData ? Path.Combine(Path.GetTempPath(), "gyro-play-" + Guid.NewGuid().ToString("N")) : args[1];
 Console.WriteLine("data: " + Application.persistentDataPath);
 using BackendServer backend = BackendServer.Start();
 BackendConfig.urlBase = backend.url;
@@ -81,6 +82,10 @@ int End()
         Thread.Sleep(20);
     }
     Console.WriteLine("uploads received: " + backend.Requests.Count);
+    if (freshData)
+    {
+        Directory.Delete(Application.persistentDataPath, true);
+    }
     return 0;
 }
 
