@@ -51,13 +51,10 @@ namespace Gyro
 
         //Sessions and runs-----------------------------------------------------
 
-        /// <summary>
-        /// A level is locked until the one before it is finished and its arena is opened.
-        /// </summary>
         public StartSessionStatus StartSession(int levelID, GameObjective gameObjective, int sphereIndex)
         {
             LevelDefinition level = GetLevelSettings(levelID);
-            if (level == null || levelID > inventory.lastUnlockedLevelID || !GetOpenedEnvironments().Contains(level.environment))
+            if (level == null || IsLevelLocked(this, level))
             {
                 return StartSessionStatus.FAIL_LEVEL_LOCKED;
             }
@@ -70,6 +67,15 @@ namespace Gyro
             sessionSphereIndex = sphereIndex;
             ResetRun();
             return StartSessionStatus.SUCCESS;
+        }
+
+        /// <summary>
+        /// The one rule the menus share with StartSession: a level is locked until the one before
+        /// it is finished and its arena is opened.
+        /// </summary>
+        public static bool IsLevelLocked(IEconomy economy, LevelDefinition level)
+        {
+            return level.levelID > economy.GetLastUnlockedLevelID() || !economy.GetOpenedEnvironments().Contains(level.environment);
         }
 
         public void FinishSession()

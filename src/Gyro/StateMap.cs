@@ -22,8 +22,7 @@ namespace Gyro
             IEconomy economy = shared.economy;
             foreach (LevelDefinition level in economy.GetAllLevelSettings().Values)
             {
-                bool locked = level.levelID > economy.GetLastUnlockedLevelID() || !economy.GetOpenedEnvironments().Contains(level.environment);
-                mapScreen.SetLevel(level.levelID, level.levelName, economy.GetUserLevelDetails(level.levelID).stars, locked);
+                mapScreen.SetLevel(level.levelID, level.levelName, economy.GetUserLevelDetails(level.levelID).stars, Economy.IsLevelLocked(economy, level));
             }
             mapScreen.OnLevelSelected += onSelectLevel;
             mapScreen.settingsButton.AddListener(OnSettings);

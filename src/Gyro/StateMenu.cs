@@ -77,9 +77,9 @@ namespace Gyro
         {
             this.levelID = levelID;
             LevelDefinition level = economy.GetLevelSettings(levelID);
-            bool arenaOpened = economy.GetOpenedEnvironments().Contains(level.environment);
-            if (levelID > economy.GetLastUnlockedLevelID() || !arenaOpened)
+            if (Economy.IsLevelLocked(economy, level))
             {
+                bool arenaOpened = economy.GetOpenedEnvironments().Contains(level.environment);
                 Debug.Log("Menu: level " + levelID + " is locked");
                 menuUI.lockedLevelWindow.SetDetails(levelID > economy.GetLastUnlockedLevelID() ? levelID - 1 : 0, arenaOpened ? 0 : GetArena(level.environment).starsNeeded);
                 menuUI.lockedLevelWindow.Show();
