@@ -46,6 +46,8 @@ namespace Gyro
             ui.transitionScreen = Add<CanvasGroup>(ui, "TransitionScreen");
             ui.transitionScreen.gameObject.AddComponent<Image>().color = Color.black;
             ui.circlesAnimation = Add<Animation>(ui, "Circles");
+            // Before Gameplay.Start, which otherwise builds a sphere of its own.
+            gameplay.SetStandaloneMode(false);
             root.SetActive(true);
 
             shared = new SharedData
@@ -176,7 +178,6 @@ namespace Gyro
                 item.descriptionLabel = Label(item, "Description");
                 item.sphereImage = Add<Image>(item, "Sphere");
                 item.lockImage = Add<Image>(item, "Lock");
-                item.highlight = Add<Image>(item, "Highlight").gameObject;
                 carousel.targets[i] = item;
                 select.pageDots.dots[i] = Add<Image>(select.pageDots, "Dot" + i);
             }

@@ -28,6 +28,18 @@ namespace Gyro
             backButton.AddListener(() => Close(onBack));
         }
 
+        public override void Show(bool instant = false)
+        {
+            base.Show(instant);
+            SessionManager.SetSessionStatus(GameSessionStatus.LevelInfo);
+        }
+
+        public override void Hide(bool instant = false)
+        {
+            base.Hide(instant);
+            SessionManager.SetSessionStatus(GameSessionStatus.Map);
+        }
+
         /// <summary>
         /// Watching is possible only when the level has a fastest race.
         /// </summary>

@@ -123,8 +123,12 @@ namespace Gyro
             PlayEffect("Death");
         }
 
+        /// <summary>
+        /// Also goes on with the rolling loop, which a pause followed by a restart leaves paused.
+        /// </summary>
         public void OnSphereStartMoving()
         {
+            rolling.UnPause();
             PlayEffect("Start");
         }
 

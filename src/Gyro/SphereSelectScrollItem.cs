@@ -3,8 +3,7 @@ using UnityEngine;
 namespace Gyro
 {
     /// <summary>
-    /// An item of the sphere scroll view: it shrinks with its distance from the centre, and its
-    /// highlight is on while it rests centred.
+    /// An item of the sphere scroll view: it shrinks with its distance from the centre.
     /// </summary>
     [RequireComponent(typeof(RectTransform))]
     public class SphereSelectScrollItem : MonoBehaviour
@@ -12,7 +11,6 @@ namespace Gyro
         public float distanceToCenter;
         public float minScale = 0.7f;
         public float scaleDistance = 300f;
-        public GameObject highlight;
 
         public RectTransform rectTransform
         {
@@ -24,14 +22,16 @@ namespace Gyro
             transform.localScale = Vector3.one * Mathf.Lerp(1f, minScale, distanceToCenter / scaleDistance);
         }
 
+        /// <summary>
+        /// The display tells the current item when a scroll to it starts and arrives; a plain
+        /// item shows nothing more than its scale for either.
+        /// </summary>
         public void OnScrollStarted()
         {
-            highlight.SetActive(false);
         }
 
         public void OnScrollArrived()
         {
-            highlight.SetActive(true);
         }
     }
 }

@@ -62,7 +62,6 @@ namespace Gyro
         private void InitGameplay()
         {
             shared.gameplay.OnLoaded += Gameplay_OnLoaded;
-            shared.gameplay.SetStandaloneMode(false);
             shared.gameplay.Init();
         }
 

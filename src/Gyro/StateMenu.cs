@@ -42,6 +42,8 @@ namespace Gyro
         public override void Enter()
         {
             base.Enter();
+            // A run quit from the pause screen leaves the time scale at 0; the menus run on time.
+            Time.timeScale = 1f;
             shared.UI.HideTransitionScreen(0.2f);
             shared.soundController.SetBackgroundMusicState(BackgroundMusicState.Map);
             SessionManager.SetSessionStatus(GameSessionStatus.Map);
@@ -107,6 +109,7 @@ namespace Gyro
         private void SphereSelected(int sphereIndex)
         {
             economy.SetSelectedSphere(sphereIndex);
+            shownSphereIndex = sphereIndex;
             StartGame(economy.GetMissionForLevel(levelID), sphereIndex);
         }
 

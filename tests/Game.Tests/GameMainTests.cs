@@ -111,6 +111,7 @@ public class GameMainTests : WorldTest
         Assert.Equal("First Roll", Text("Level1", "Label"));
         Assert.Equal("Crumbling Bridge\n(locked)", Text("Level2", "Label"));
         Assert.Null(Find("UnlockedArenaWindow"));
+        Assert.Null(GameObject.Find("StandAloneGyropSphere"));
     }
 
     [Fact]
@@ -147,6 +148,7 @@ public class GameMainTests : WorldTest
     public void ChooseASphereAndPlayLevel1ToTheFinish()
     {
         Click("Level1");
+        Assert.Equal(GameSessionStatus.LevelInfo, SessionManager.CurrentSessionStatus);
         Assert.Equal("--:--", Text("LevelDetailsWindow", "BestTime"));
         Assert.False(Find("WatchButton").GetComponent<Button>().interactable);
         Click("PlayButton");
@@ -223,11 +225,12 @@ public class GameMainTests : WorldTest
         Assert.True(game.shared.gameplay.GetGyroTarget().position.z < 0.1f);
 
         Roll(60);
+        Assert.True(Object.FindObjectOfType<SoundController>().GetComponents<AudioSource>().Single(s => s.clip != null && s.clip.name.StartsWith("Roll")).isPlaying);
         Click("PauseButton");
         Click("QuitButton");
         Frames(20);
         Assert.True(InMenu);
-        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(1f, Time.timeScale);
         Assert.Contains(Uploads(1), r => r.Contains("\"status\":1"));
     }
 
@@ -280,6 +283,24 @@ public class GameMainTests : WorldTest
         Click("SelectButton");
         Frames(40);
         Assert.Equal(1, game.shared.economy.GetSessionSphereIndex());
+
+        // Sphere 1, then sphere 2 again: the next opening plays no unlock.
+        void Reopen()
+        {
+            Click("PauseButton");
+            Click("QuitButton");
+            Click("Level2");
+            Click("PlayButton");
+        }
+        foreach (string button in new[] { "LeftButton", "RightButton" })
+        {
+            Reopen();
+            Click(button);
+            Click("SelectButton");
+            Frames(40);
+        }
+        Reopen();
+        Assert.Equal(Color.white, item.sphereImage.color);
     }
 
     [Fact]
@@ -333,5 +354,6 @@ public class GameMainTests : WorldTest
         Assert.Equal(GameCommon.GetEnvironmentFullName(2), Text("UnlockedArenaWindow", "ArenaName"));
         Click("ArenaOkButton");
         Assert.Null(Find("UnlockedArenaWindow"));
+        Assert.Null(GameObject.Find("StandAloneGyropSphere"));
     }
 }

@@ -40,7 +40,6 @@ public class SelectCurrentSphereWindowTests : WorldTest
             item.descriptionLabel = Add<TextMeshProUGUI>(item, "Description");
             item.sphereImage = Add<Image>(item, "Sphere");
             item.lockImage = Add<Image>(item, "Lock");
-            item.highlight = Add<Image>(item, "Highlight").gameObject;
         }
         c.leftButton = Add<Button>(c, "Left");
         c.rightButton = Add<Button>(c, "Right");

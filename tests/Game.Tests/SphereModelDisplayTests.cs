@@ -25,10 +25,6 @@ public class SphereModelDisplayTests : WorldTest
         d.leftPadding = Add<RectTransform>(content, "LeftPadding");
         d.targets = Enumerable.Range(0, 3).Select(i => Add<SphereSelectScrollItem>(content, "Item" + i)).ToArray();
         d.rightPadding = Add<RectTransform>(content, "RightPadding");
-        foreach (var item in d.targets)
-        {
-            item.highlight = Add<RectTransform>(item, "Highlight").gameObject;
-        }
         d.leftButton = Add<Button>(d, "Left");
         d.rightButton = Add<Button>(d, "Right");
         d.leftButton.onClick.AddListener(d.GoLeft);
@@ -48,7 +44,6 @@ public class SphereModelDisplayTests : WorldTest
         Engine.Run(30);
         Assert.Equal(1, d.GetIndex());
         Assert.Equal(0f, d.targets[1].distanceToCenter, 2);
-        Assert.True(d.targets[1].highlight.activeSelf);
 
         scroll.velocity = new Vector2(-250f, 0f);
         Engine.Run(200);
