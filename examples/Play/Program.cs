@@ -23,8 +23,9 @@ Application.persistentDataPath = freshData ? Path.Combine(Path.GetTempPath(), "g
 Console.WriteLine("data: " + Application.persistentDataPath);
 using BackendServer backend = BackendServer.Start();
 BackendConfig.urlBase = backend.url;
-int answered = 0;
-Debug.logged += line => answered += line.StartsWith("Upload ") ? 1 : 0;
+int sent = 0, answered = 0;
+Debug.logged += line => sent += line.StartsWith("Upload sent") ? 1 : 0;
+Debug.logged += line => answered += line.StartsWith("Upload answered") || line.StartsWith("Upload failed") ? 1 : 0;
 SceneManager.RegisterScene("Main", () => new GameObject("GameMain").AddComponent<GameMain>());
 SceneManager.LoadScene("Main");
 Engine.Step();
@@ -47,9 +48,11 @@ foreach (string line in File.ReadLines(args[0]).Select(l => l.Trim()).Where(l =>
             Engine.Step();
             break;
         case "tilt":
+            Gameplay.Instance.SetInputType(1);
             Engine.SetAcceleration(new Vector3(Number(words[1]), Number(words[2]), 0f));
             break;
         case "axis":
+            Gameplay.Instance.SetInputType(2);
             Engine.SetAxis("Horizontal", Number(words[1]));
             Engine.SetAxis("Vertical", Number(words[2]));
             break;
@@ -74,10 +77,10 @@ foreach (string line in File.ReadLines(args[0]).Select(l => l.Trim()).Where(l =>
 }
 return End();
 
-// Uploads are answered in the background: the last ones get a moment to arrive.
+// Uploads are answered in the background: the game's last ones get a moment to arrive.
 int End()
 {
-    for (int i = 0; i < 100 && answered < backend.Requests.Count; i++)
+    for (int i = 0; i < 250 && answered < sent; i++)
     {
         Thread.Sleep(20);
     }

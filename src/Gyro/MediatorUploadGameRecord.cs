@@ -34,6 +34,7 @@ namespace Gyro
                 status = (int)status,
                 record = record.Encode(),
             };
+            Debug.Log("Upload sent: level " + race.levelID + ", " + status);
             Upload(JsonUtility.ToJson(race));
         }
 

@@ -20,6 +20,7 @@ public class GameMainTests : WorldTest
     public GameMainTests()
     {
         BackendConfig.urlBase = backend.url;
+        GameConfig.INPUT_TYPE = 1;
         game = new GameObject("Main").AddComponent<GameMain>();
         Frames(60);
     }
@@ -173,6 +174,16 @@ public class GameMainTests : WorldTest
         Frames(20);
         Assert.True(InMenu);
         Assert.Equal("Crumbling Bridge", Text("Level2", "Label"));
+    }
+
+    [Fact]
+    public void ADPadSelectedByTheHostRollsLevel1ToTheFinish()
+    {
+        Play(1);
+        game.shared.gameplay.SetInputType(2);
+        Engine.SetAxis("Vertical", 1);
+        Frames(400);
+        Assert.NotNull(Find("FinishScreen"));
     }
 
     [Fact]

@@ -23,13 +23,13 @@ public class LevelTests : WorldTest
         Assert.True(loaded);
         Assert.Equal(1, level.GetId());
         Assert.NotNull(level.GetMainLight());
-        Assert.Equal(new Vector3(0, 1, 0), level.GetStartSpawnPoint().position);
+        Assert.Equal(new Vector3(0, 0.5f, 0), level.GetStartSpawnPoint().position);
         Assert.Equal(new Vector3(0, 1.5f, 43), level.GetFinishPoint().position);
-        Assert.Equal(new Vector3(0, 1.5f, 16), level.GetSpawnpoint(spawn).position);
+        Assert.Equal(new Vector3(0, 0.5f, 16), level.GetSpawnpoint(spawn).position);
         Assert.Equal(1, level.GetSpawnpointNumber(spawn));
         Assert.Equal(1, level.GetCheckpointNumber(second));
         Assert.True(level.IsCheckpointV2Spawnpoint(v2));
-        Assert.Equal(new Vector3(0, 1.5f, 38), level.GetCheckpointV2Spawnpoint(v2).position);
+        Assert.Equal(new Vector3(0, 0.5f, 38), level.GetCheckpointV2Spawnpoint(v2).position);
         Assert.Equal(2, level.GetCheckpointV2Number(v2));
         Assert.Equal(SoundEmitterType.MovingPlatform, Assert.Single(emitters).type);
         level.StartLevel();
