@@ -46,6 +46,26 @@ public class GameMainTests : WorldTest
     private static void Frames(int n) => Engine.Run(n);
 
     /// <summary>
+    /// Quits, then starts the game again on the same saved data.
+    /// </summary>
+    private static GameMain Relaunch()
+    {
+        Engine.SendApplicationQuit();
+        Engine.Reset();
+        GameMain again = new GameObject("Main").AddComponent<GameMain>();
+        Frames(60);
+        return again;
+    }
+
+    private static void Press(params KeyCode[] keys)
+    {
+        System.Array.ForEach(keys, key => Engine.SetKey(key, true));
+        Engine.Step();
+        System.Array.ForEach(keys, key => Engine.SetKey(key, false));
+        Engine.Step();
+    }
+
+    /// <summary>
     /// Active objects only.
     /// </summary>
     private static GameObject Find(string name) => Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(go => go.name == name);
@@ -143,6 +163,10 @@ public class GameMainTests : WorldTest
         Click("SettingsButton");
         Assert.Equal("Bob", Find("PlayerNameInput").GetComponent<TMP_InputField>().text);
         Assert.Equal(0.55f, Find("SoundSlider").GetComponent<Slider>().value, 3);
+
+        sound = Relaunch().shared.soundController;
+        Assert.Equal(0.5f, sound.SoundVolume, 3);
+        Assert.Equal(0f, sound.MusicVolume, 3);
     }
 
     [Fact]
@@ -214,6 +238,23 @@ public class GameMainTests : WorldTest
         Assert.Equal(2, game.shared.economy.GetDeathCount());
         Frames(40);
         Assert.True((sphere.position - new Vector3(0, 0.5f, 16)).magnitude < 0.1f);
+
+        // Past the V2 checkpoint at z 38, which is a spawnpoint, a shove off the side: the fall
+        // respawns there.
+        Engine.SetAcceleration(Vector3.up);
+        for (int i = 0; i < 300 && sphere.position.z < 38.5f; i++)
+        {
+            Engine.Step();
+        }
+        sphere.GetComponent<Rigidbody>().velocity = Vector3.right * 10;
+        for (int i = 0; i < 400 && game.shared.economy.GetDeathCount() == 2; i++)
+        {
+            Engine.Step();
+        }
+        Engine.SetAcceleration(Vector3.zero);
+        Frames(60);
+        Assert.Equal(3, game.shared.economy.GetDeathCount());
+        Assert.True((sphere.position - new Vector3(0, 0.5f, 38)).magnitude < 0.1f);
     }
 
     [Fact]
@@ -223,6 +264,8 @@ public class GameMainTests : WorldTest
         Roll(60);
         Click("PauseButton");
         Assert.Equal(0f, Time.timeScale);
+        Find("MusicSlider").GetComponent<Slider>().value = 0.55f;
+        Assert.Equal(0.5f, game.shared.soundController.MusicVolume, 3);
         string paused = Text("GameTime", "Time");
         Frames(30);
         Assert.Equal(paused, Text("GameTime", "Time"));
@@ -258,6 +301,38 @@ public class GameMainTests : WorldTest
         Engine.SendApplicationPause(false);
         Click("ResumeButton");
         Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void ShiftVSwitchesTheCameraModeAndVAloneDoesNot()
+    {
+        Play(1);
+        Press(KeyCode.LeftShift, KeyCode.V);
+        Roll(30);
+        Press(KeyCode.V);
+        Roll(30);
+        Assert.Equal(0f, game.shared.gameplay.GetSphereSpeed());
+        Press(KeyCode.LeftShift, KeyCode.V);
+        Roll(30);
+        Assert.True(game.shared.gameplay.GetSphereSpeed() > 1);
+    }
+
+    [Fact]
+    public void SessionStatusAndPlayTimeAcrossPausesAndLaunches()
+    {
+        Click("Level1");
+        Engine.SendApplicationPause(true);
+        Frames(60);
+        Engine.SendApplicationPause(false);
+        Frames(60);
+        Assert.Equal(GameSessionStatus.LevelInfo, SessionManager.CurrentSessionStatus);
+        // The second in the background is not play time.
+        float played = Time.time - 1f;
+        Assert.Equal(played, SessionManager.TotalPlayTime, 2);
+
+        Relaunch();
+        Engine.SendApplicationPause(true);
+        Assert.Equal(played + Time.time, SessionManager.TotalPlayTime, 2);
     }
 
     [Fact]
@@ -365,6 +440,11 @@ public class GameMainTests : WorldTest
         Assert.Equal(GameCommon.GetEnvironmentFullName(2), Text("UnlockedArenaWindow", "ArenaName"));
         Click("ArenaOkButton");
         Assert.Null(Find("UnlockedArenaWindow"));
-        Assert.Null(GameObject.Find("StandAloneGyropSphere"));
+
+        Play(2);
+        Click("PauseButton");
+        Click("QuitButton");
+        Assert.True(InMenu);
+        Assert.Null(Find("UnlockedArenaWindow"));
     }
 }
