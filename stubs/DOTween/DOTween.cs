@@ -18,8 +18,8 @@ namespace DG.Tweening
 
     public abstract class Tween
     {
-        internal float duration, position, delay;
-        internal bool active = true, playing = true, autoKill = true, unscaled, started, completed;
+        internal float duration, position;
+        internal bool active = true, autoKill = true, unscaled, started, completed;
         internal Ease ease = Ease.OutQuad;
         internal TweenCallback onComplete;
 
@@ -36,18 +36,7 @@ namespace DG.Tweening
             }
         }
 
-        public bool IsActive() => active;
-
-        public bool IsPlaying() => active && playing && !completed;
-
-        internal void Update(float deltaTime)
-        {
-            if (playing && (delay -= deltaTime) <= 0f)
-            {
-                GoTo(position - delay);
-                delay = 0f;
-            }
-        }
+        internal void Update(float deltaTime) => GoTo(position + deltaTime);
 
         /// <summary>
         /// Moves to a time of the tween's own timeline; it starts on the first move, and at its end
@@ -121,7 +110,6 @@ namespace DG.Tweening
     public sealed class Sequence : Tween
     {
         private readonly List<KeyValuePair<float, Tween>> items = new List<KeyValuePair<float, Tween>>();
-        private float lastInsert;
 
         internal Sequence()
         {
@@ -129,16 +117,13 @@ namespace DG.Tweening
 
         public Sequence Append(Tween t) => Insert(duration, t);
 
-        public Sequence Join(Tween t) => Insert(lastInsert, t);
-
         /// <summary>
         /// The tween leaves the engine loop: the sequence drives it on its own timeline.
         /// </summary>
         public Sequence Insert(float atPosition, Tween t)
         {
             DOTween.Tweens.Remove(t);
-            lastInsert = atPosition;
-            return Add(atPosition + t.delay, t);
+            return Add(atPosition, t);
         }
 
         public Sequence AppendCallback(TweenCallback callback) => InsertCallback(duration, callback);
@@ -201,16 +186,12 @@ namespace DG.Tweening
 
         public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) => Add(getter, setter, endValue, duration, Vector3.LerpUnclamped);
 
-        public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration) => Add(getter, setter, endValue, duration, Color.Lerp);
-
         public static Sequence Sequence()
         {
             var sequence = new Sequence();
             Tweens.Add(sequence);
             return sequence;
         }
-
-        public static void KillAll(bool complete = false) => Tweens.ToList().ForEach(t => t.Kill(complete));
 
         private static Tweener Add<T>(DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration, Func<T, T, float, T> lerp)
         {
@@ -266,29 +247,17 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetDelay<T>(this T t, float delay) where T : Tween
-        {
-            t.delay = delay;
-            return t;
-        }
-
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onComplete = action;
             return t;
         }
 
-        public static T Play<T>(this T t) where T : Tween
-        {
-            t.playing = true;
-            return t;
-        }
+        /// <summary>
+        /// A tween plays from its start; nothing here pauses one.
+        /// </summary>
+        public static T Play<T>(this T t) where T : Tween => t;
 
-        public static T Pause<T>(this T t) where T : Tween
-        {
-            t.playing = false;
-            return t;
-        }
     }
 
     public static class ShortcutExtensions
@@ -296,12 +265,6 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, float endValue, float duration) => target.DOScale(Vector3.one * endValue, duration);
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) => DOTween.To(() => target.localScale, v => target.localScale = v, endValue, duration);
-
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration) => DOTween.To(() => target.position, v => target.position = v, endValue, duration);
-
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) => DOTween.To(() => target.localPosition, v => target.localPosition = v, endValue, duration);
-
-        public static Tweener DOColor(this Graphic target, Color endValue, float duration) => DOTween.To(() => target.color, c => target.color = c, endValue, duration);
 
         public static Tweener DOFade(this Graphic target, float endValue, float duration) => DOTween.To(() => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a), endValue, duration);
 
