@@ -3,7 +3,6 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace TMPro
@@ -13,8 +12,6 @@ namespace TMPro
         public string text { get; set; } = string.Empty;
 
         public float fontSize = 36f;
-
-        public float preferredWidth => GetPreferredValues().x;
 
         public Vector2 GetPreferredValues() => GetPreferredValues(text);
 
@@ -40,20 +37,11 @@ namespace TMPro
     public class TMP_InputField : Selectable
     {
         private string current = string.Empty;
-        public UnityEvent<string> onValueChanged = new UnityEvent<string>();
-        public UnityEvent<string> onEndEdit = new UnityEvent<string>();
 
         public string text
         {
             get { return current; }
-            set
-            {
-                if (current != value)
-                {
-                    current = value ?? string.Empty;
-                    onValueChanged.Invoke(current);
-                }
-            }
+            set { current = value ?? string.Empty; }
         }
     }
 }

@@ -1,5 +1,6 @@
-// Stand-in for the engine's UnityEngine.Events (no engine is served here): listener lists invoked
-// in order; listeners added during an Invoke run from the next Invoke on.
+// Stand-in for the engine's UnityEngine.Events (no engine is served here), kept beside the UI
+// widgets that raise them: listener lists invoked in order; listeners added during an Invoke run
+// from the next Invoke on.
 using System;
 using System.Collections.Generic;
 

@@ -4,21 +4,16 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour
     {
         public Camera worldCamera;
-        public RenderMode renderMode;
-        public int sortingOrder;
     }
 
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public static class RectTransformUtility
@@ -40,7 +35,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : MonoBehaviour
     {
         private Color graphicColor = Color.white;
-        public bool raycastTarget = true;
 
         public virtual Color color
         {
@@ -57,11 +51,8 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         private float fill = 1f;
         public Sprite sprite;
-        public Type type;
 
         public float fillAmount
         {
@@ -73,7 +64,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = string.Empty;
-        public int fontSize = 14;
     }
 
     public class Selectable : MonoBehaviour
@@ -120,19 +110,12 @@ namespace UnityEngine.UI
         public float value
         {
             get { return current; }
-            set { Set(value, true); }
-        }
-
-        public void SetValueWithoutNotify(float input) => Set(input, false);
-
-        private void Set(float input, bool notify)
-        {
-            input = Mathf.Clamp(wholeNumbers ? Mathf.Round(input) : input, minValue, maxValue);
-            if (input != current)
+            set
             {
-                current = input;
-                if (notify)
+                float input = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue);
+                if (input != current)
                 {
+                    current = input;
                     onValueChanged.Invoke(input);
                 }
             }

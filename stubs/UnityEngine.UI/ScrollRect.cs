@@ -1,7 +1,5 @@
 // Stand-in for the engine's UI ScrollRect (no engine is served here): the content's position as a
 // normalized position over the scrollable size, and inertia from a settable velocity.
-using UnityEngine.Events;
-
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
@@ -13,8 +11,6 @@ namespace UnityEngine.UI
         public bool vertical = true;
         public float decelerationRate = 0.135f;
         public Vector2 velocity;
-        public UnityEvent<Vector2> onValueChanged = new UnityEvent<Vector2>();
-        private Vector2 lastPosition;
 
         private RectTransform View => viewport != null ? viewport : (RectTransform)transform;
 
@@ -28,11 +24,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public float horizontalNormalizedPosition
-        {
-            get { return GetNormalized(0); }
-            set { SetNormalized(0, value); }
-        }
+        public float horizontalNormalizedPosition => GetNormalized(0);
 
         public void StopMovement() => velocity = Vector2.zero;
 
@@ -78,11 +70,6 @@ namespace UnityEngine.UI
                 {
                     velocity = Vector2.zero;
                 }
-            }
-            if (content.anchoredPosition != lastPosition)
-            {
-                lastPosition = content.anchoredPosition;
-                onValueChanged.Invoke(normalizedPosition);
             }
         }
     }
