@@ -19,13 +19,11 @@ namespace UnityEngine
     public static class Application
     {
         static string company, product, bundleVersion, dataPath;
-        internal static bool quitRequested;
 
         public static string companyName { get { ReadSettings(); return company; } }
         public static string productName { get { ReadSettings(); return product; } }
         public static string version { get { ReadSettings(); return bundleVersion; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isEditor => false;
 
         /// <summary>
         /// The user's config folder / company / product, created on read. The setter is stand-in-only:
@@ -69,11 +67,6 @@ namespace UnityEngine
                     default: return SystemLanguage.Unknown;
                 }
             }
-        }
-
-        public static void Quit()
-        {
-            quitRequested = true;
         }
 
         static void ReadSettings()

@@ -37,29 +37,11 @@ namespace UnityEngine
         }
     }
 
-    public sealed class TooltipAttribute : PropertyAttribute
-    {
-        public TooltipAttribute(string tooltip)
-        {
-        }
-    }
-
-    public sealed class RangeAttribute : PropertyAttribute
-    {
-        public RangeAttribute(float min, float max)
-        {
-        }
-    }
-
     public sealed class HideInInspector : Attribute
     {
     }
 
     public sealed class ExecuteInEditMode : Attribute
-    {
-    }
-
-    public sealed class DisallowMultipleComponent : Attribute
     {
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the engine's colliders and collision reports (no engine is served here): spheres and axis-aligned boxes.
+// Stand-in for the engine's colliders and collision reports (no engine is served here): spheres and axis-aligned boxes;
+// capsule and mesh colliders are there to be added but never collide.
 namespace UnityEngine
 {
     public class Collider : Component
@@ -89,12 +90,10 @@ namespace UnityEngine
     {
     }
 
-    public struct ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider)
+    public struct ContactPoint(Vector3 point, Vector3 normal)
     {
         public Vector3 point { get; } = point;
         public Vector3 normal { get; } = normal;
-        public Collider thisCollider { get; } = thisCollider;
-        public Collider otherCollider { get; } = otherCollider;
     }
 
     /// <summary>
@@ -108,7 +107,5 @@ namespace UnityEngine
         public ContactPoint[] contacts { get; } = { contact };
 
         public GameObject gameObject => collider.gameObject;
-
-        public Transform transform => collider.transform;
     }
 }

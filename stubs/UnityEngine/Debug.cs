@@ -12,7 +12,6 @@ namespace UnityEngine
         public static void LogWarning(object message) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
         public static void LogException(Exception exception) => Write("Error: ", exception.GetType().Name + ": " + exception.Message);
-        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
         public static void Break() { }
 
         static void Write(string prefix, object message)

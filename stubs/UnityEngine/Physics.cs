@@ -112,8 +112,8 @@ namespace UnityEngine
             body.angularVelocity = Vector3.Cross(normal, body.velocity - otherVelocity) / sphere.worldRadius;
             return new[]
             {
-                new Collision(box, other, relative, new ContactPoint(point, normal, sphere, box)),
-                new Collision(sphere, body, -relative, new ContactPoint(point, -normal, box, sphere)),
+                new Collision(box, other, relative, new ContactPoint(point, normal)),
+                new Collision(sphere, body, -relative, new ContactPoint(point, -normal)),
             };
         }
     }
