@@ -1,6 +1,5 @@
 // Stand-in for the engine's Component, Behaviour and MonoBehaviour (no engine is served here):
 // component lookups through the owning GameObject, enabling, coroutines and Invoke.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -28,14 +27,6 @@ namespace UnityEngine
         public bool CompareTag(string tag) => owner.CompareTag(tag);
 
         public T GetComponent<T>() => owner.GetComponent<T>();
-
-        public Component GetComponent(Type type) => owner.GetComponent(type);
-
-        public bool TryGetComponent<T>(out T component) => owner.TryGetComponent(out component);
-
-        public T[] GetComponents<T>() => owner.GetComponents<T>();
-
-        public Component[] GetComponents(Type type) => owner.GetComponents(type);
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
 
@@ -88,22 +79,8 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Engine.CallByName(this, methodName));
 
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
+        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
 
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.routine == routine);
-
-        public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
-
-        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-
-        public void CancelInvoke() => Engine.CancelInvokes(this, null);
-
-        public void CancelInvoke(string methodName) => Engine.CancelInvokes(this, methodName);
-
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
-
-        public static void print(object message) => Debug.Log(message);
+        public void CancelInvoke() => Engine.CancelInvokes(this);
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float time;
-            public float repeat;
         }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -50,7 +49,6 @@ namespace UnityEngine
             {
                 Send("FixedUpdate");
                 Physics.Simulate(Time.fixedDeltaTime);
-                ResumeCoroutines(c => c.waitingFor is WaitForFixedUpdate);
             }
             Time.EndFixedSteps();
             RunStarts();
@@ -101,8 +99,6 @@ namespace UnityEngine
         public static void SetAxis(string axisName, float value) => Input.axes[axisName] = value;
 
         public static void SetAcceleration(Vector3 acceleration) => Input.acceleration = acceleration;
-
-        public static void SetMouseButton(int button, bool down) => Input.SetKey(KeyCode.Mouse0 + button, down);
 
         public static void SendApplicationPause(bool paused) => SendToAll("OnApplicationPause", paused);
 
@@ -305,7 +301,7 @@ namespace UnityEngine
                     else
                     {
                         Sleep(b);
-                        StopCoroutines(b, c => true);
+                        StopCoroutines(b);
                     }
                 }
             }
@@ -411,8 +407,8 @@ namespace UnityEngine
                     Message(b, "OnDestroy");
                 }
                 behaviours.Remove(b);
-                StopCoroutines(b, c => true);
-                CancelInvokes(b, null);
+                StopCoroutines(b);
+                CancelInvokes(b);
             }
             component.destroyed = true;
         }
@@ -441,16 +437,16 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var coroutine = new Coroutine { owner = owner, routine = routine };
+            var coroutine = new Coroutine { owner = owner };
             coroutine.stack.Push(routine);
             coroutines.Add(coroutine);
             Advance(coroutine);
             return coroutine;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> match)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (Coroutine c in coroutines.Where(c => c.owner == owner && match(c)).ToArray())
+            foreach (Coroutine c in coroutines.Where(c => c.owner == owner).ToArray())
             {
                 c.done = true;
                 coroutines.Remove(c);
@@ -496,7 +492,6 @@ namespace UnityEngine
                 }
                 c.waitingFor = top.Current;
                 c.waitFrame = Time.frameCount;
-                c.waitUntil = top.Current is WaitForSeconds wait ? Time.time + wait.seconds : 0f;
                 return;
             }
         }
@@ -504,15 +499,11 @@ namespace UnityEngine
         private static bool IsReadyAfterUpdate(Coroutine c)
         {
             object waiting = c.waitingFor;
-            if (waiting is WaitForEndOfFrame || waiting is WaitForFixedUpdate || c.waitFrame >= Time.frameCount)
+            if (waiting is WaitForEndOfFrame || c.waitFrame >= Time.frameCount)
             {
                 return false;
             }
-            if (waiting is Coroutine other)
-            {
-                return other.done;
-            }
-            return !(waiting is WaitForSeconds) || Time.time >= c.waitUntil;
+            return !(waiting is Coroutine other) || other.done;
         }
 
         private static void ResumeCoroutines(Func<Coroutine, bool> ready)
@@ -526,17 +517,15 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
         {
-            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + delay, repeat = repeat });
+            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + delay });
         }
 
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
+        internal static void CancelInvokes(MonoBehaviour owner)
         {
-            invokes.RemoveAll(e => e.owner == owner && (method == null || e.method == method));
+            invokes.RemoveAll(e => e.owner == owner);
         }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(e => e.owner == owner && e.method == method);
 
         private static void RunInvokes()
         {
@@ -544,14 +533,7 @@ namespace UnityEngine
             {
                 if (invokes.Contains(entry) && Time.time >= entry.time)
                 {
-                    if (entry.repeat > 0)
-                    {
-                        entry.time += entry.repeat;
-                    }
-                    else
-                    {
-                        invokes.Remove(entry);
-                    }
+                    invokes.Remove(entry);
                     CallByName(entry.owner, entry.method);
                 }
             }
