@@ -1,5 +1,6 @@
-// Stand-in for the engine's Input (no engine is served here): the host sets keys, axes, mouse
-// buttons and the accelerometer through Engine; a key is "down" in the first frame it is held.
+// Stand-in for the engine's Input (no engine is served here): the host sets keys (the mouse
+// buttons among them), axes and the accelerometer through Engine; a key is "down" in the first
+// frame it is held.
 using System;
 using System.Collections.Generic;
 
@@ -24,33 +25,15 @@ namespace UnityEngine
 
         public static Vector3 acceleration { get; internal set; }
 
-        public static Vector3 mousePosition { get; set; }
-
-        public static int touchCount => 0;
-
-        public static bool anyKey => held.Count > 0;
-
         public static bool GetKey(KeyCode key) => held.Contains(key);
 
         public static bool GetKeyDown(KeyCode key) => held.Contains(key) && !heldLastFrame.Contains(key);
 
-        public static bool GetKeyUp(KeyCode key) => !held.Contains(key) && heldLastFrame.Contains(key);
-
-        public static bool GetKey(string name) => GetKey(ToKeyCode(name));
-
         public static bool GetKeyDown(string name) => GetKeyDown(ToKeyCode(name));
-
-        public static bool GetKeyUp(string name) => GetKeyUp(ToKeyCode(name));
-
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
 
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
 
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float value) ? value : 0f;
-
-        public static float GetAxisRaw(string axisName) => Mathf.Round(GetAxis(axisName));
 
         /// <summary>
         /// Names as the engine writes them: "space", "left shift", "a", "1", "up".
@@ -93,7 +76,6 @@ namespace UnityEngine
             heldLastFrame.Clear();
             axes.Clear();
             acceleration = Vector3.zero;
-            mousePosition = Vector3.zero;
         }
     }
 }

@@ -11,19 +11,5 @@ namespace UnityEngine
         public static implicit operator LayerMask(int value) => new LayerMask { mask = value };
 
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : TagManager.Layers.IndexOf(layerName);
-
-        public static string LayerToName(int layer) => layer >= 0 && layer < TagManager.Layers.Count ? TagManager.Layers[layer] : "";
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int result = 0;
-            foreach (string name in layerNames)
-            {
-                int layer = NameToLayer(name);
-                if (layer >= 0)
-                    result |= 1 << layer;
-            }
-            return result;
-        }
     }
 }
