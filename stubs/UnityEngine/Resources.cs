@@ -33,18 +33,17 @@ namespace UnityEngine
             {
                 return null;
             }
-            byte[] bytes = File.ReadAllBytes(file);
             if (type == typeof(TextAsset))
             {
-                asset = new TextAsset(bytes);
+                asset = new TextAsset(File.ReadAllBytes(file));
             }
             else if (type == typeof(AudioClip))
             {
-                asset = AudioClip.FromWav(bytes);
+                asset = new AudioClip();
             }
             else
             {
-                var texture = Texture2D.FromPng(bytes);
+                var texture = Texture2D.FromPng(File.ReadAllBytes(file));
                 asset = type == typeof(Sprite) ? Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f)) : texture;
             }
             asset.name = Path.GetFileName(path);
@@ -68,10 +67,6 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset(string text) : this(System.Text.Encoding.UTF8.GetBytes(text))
-        {
-        }
-
         internal TextAsset(byte[] bytes)
         {
             this.bytes = bytes;
