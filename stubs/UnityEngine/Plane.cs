@@ -13,7 +13,6 @@ namespace UnityEngine
         public Plane(Vector3 inNormal, float d) => (normal, distance) = (inNormal.normalized, d);
 
         public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(normal, point) + distance;
-        public bool GetSide(Vector3 point) => GetDistanceToPoint(point) > 0f;
 
         /// <summary>False for a parallel ray (enter = 0) or a hit behind the origin (enter is then negative).</summary>
         public bool Raycast(Ray ray, out float enter)

@@ -1,4 +1,5 @@
-// Stand-in for the engine's PlayerPrefs (no engine is served here): a JSON file in persistentDataPath.
+// Stand-in for the engine's PlayerPrefs (no engine is served here): a JSON file in persistentDataPath,
+// written by Save; the engine loop calls Save on quit.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -78,9 +79,6 @@ namespace UnityEngine
             if (store != null)
                 File.WriteAllText(FilePath, JsonSerializer.Serialize(store, options));
         }
-
-        /// <summary>Stand-in-only: the engine loop writes the file on quit.</summary>
-        internal static void Flush() => Save();
 
         /// <summary>Stand-in-only: drops the in-memory copy; the next access re-reads the file.</summary>
         internal static void ResetCache() => store = null;

@@ -35,8 +35,6 @@ namespace UnityEngine
             set => this = Euler(value);
         }
 
-        public Quaternion normalized => Normalize(this);
-        public void SetLookRotation(Vector3 view) => this = LookRotation(view);
         public void SetLookRotation(Vector3 view, Vector3 up) => this = LookRotation(view, up);
 
         public static Quaternion Normalize(Quaternion q)
@@ -104,16 +102,6 @@ namespace UnityEngine
         {
             t = Mathf.Clamp01(t);
             return Normalize(Mix(a, 1f - t, b, Dot(a, b) < 0f ? -t : t));
-        }
-
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float dot = Dot(a, b), sign = dot < 0f ? -1f : 1f;
-            if (dot * sign > 0.9995f)
-                return Lerp(a, b, t);
-            float theta = (float)Math.Acos(dot * sign), sin = (float)Math.Sin(theta);
-            return Mix(a, (float)Math.Sin((1f - t) * theta) / sin, b, sign * (float)Math.Sin(t * theta) / sin);
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
