@@ -10,10 +10,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
 
-        public bool IsValid() => name != null;
-
-        public int rootCount => GetRootGameObjects().Length;
-
         public GameObject[] GetRootGameObjects() => Engine.objects.Where(go => go.transform.parent == null && !go.dontDestroyOnLoad).ToArray();
     }
 

@@ -1,19 +1,11 @@
-// Stand-ins for the engine's platform services (no engine is served here): the screen, the
-// sign-in service (never signed in), the UI event system and the analytics service (it logs).
-using System;
+// Stand-ins for the engine's platform services (no engine is served here): the sign-in service
+// (never signed in), the UI event system and the analytics service (it logs).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
-    public static class Screen
-    {
-        public static int width = 1920;
-        public static int height = 1080;
-        public static float dpi = 160f;
-    }
-
     public static class Social
     {
         public static ILocalUser localUser { get; } = new LocalUser();
@@ -22,9 +14,6 @@ namespace UnityEngine
         {
             public bool authenticated => false;
             public string userName => string.Empty;
-            public string id => string.Empty;
-
-            public void Authenticate(Action<bool> callback) => callback?.Invoke(false);
         }
     }
 }
@@ -34,13 +23,11 @@ namespace UnityEngine.SocialPlatforms
     public interface IUserProfile
     {
         string userName { get; }
-        string id { get; }
     }
 
     public interface ILocalUser : IUserProfile
     {
         bool authenticated { get; }
-        void Authenticate(Action<bool> callback);
     }
 }
 

@@ -18,17 +18,9 @@ namespace UnityEngine
 
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
 
-        public static float fixedTime => (float)fixedClock;
-
-        public static float unscaledTime => (float)unscaledClock;
-
         public static float unscaledDeltaTime => unscaledDelta;
 
         public static float realtimeSinceStartup => (float)unscaledClock;
-
-        public static float timeSinceLevelLoad => (float)frameTime;
-
-        public static bool inFixedTimeStep => inFixedStep;
 
         internal static void BeginFrame(float delta)
         {
