@@ -279,7 +279,7 @@ public class GameMainTests : WorldTest
         Assert.True(game.shared.gameplay.GetGyroTarget().position.z < 0.1f);
 
         Roll(60);
-        Assert.True(Object.FindObjectOfType<SoundController>().GetComponents<AudioSource>().Single(s => s.clip != null && s.clip.name.StartsWith("Roll")).isPlaying);
+        Assert.True(Object.FindObjectsOfType<AudioSource>().Single(s => s.clip != null && s.clip.name.StartsWith("Roll")).isPlaying);
         Click("PauseButton");
         Click("QuitButton");
         Frames(20);
