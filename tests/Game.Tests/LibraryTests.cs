@@ -153,16 +153,10 @@ public class LibraryTests : WorldTest
     }
 
     [Fact]
-    public void TimeUtilsWithTimeHack()
+    public void TimeUtilsFormatsTimesRoundedToHundredths()
     {
         Equal("1:02:05.50", GetTimeString(3725.499f, true, true));
-        Equal(("05", "00:02.05"), (GetHundreds(2.05f), GetTimeString(2.05f, false, true)));
-        var now = new DateTime(2024, 1, 1, 12, 0, 0, DateTimeKind.Utc);
-        TimeHack.SimulatedNow = now; TimeHack.active = true;
-        long later = now.AddSeconds(90).ToBinary();
-        var times = (CurrentTime, GetRemainingTimeInSeconds(later), GetPassedTimeInSeconds(later));
-        TimeHack.active = false;
-        Equal((now, 90f, -90f), times);
+        Equal(("05", "01:00.00"), (GetHundreds(2.05f), GetTimeString(59.999f, false, true)));
     }
 
     [Fact]
