@@ -175,19 +175,10 @@ public class LibraryTests : WorldTest
     [Fact]
     public void JsonSettingsSaveThenLoad()
     {
-        string root = AppContext.BaseDirectory, name = "libraryTest";
-        while (!Directory.Exists(root + "/ProjectSettings"))
-            root = Path.GetDirectoryName(root);
-        string folder = Directory.CreateDirectory(root + "/Assets/Resources/Settings/").FullName;
-        try
-        {
-            JsonSettingsManager.Save("{}", name, folder);
-            Equal("{}", JsonSettingsManager.Load(name));
-        }
-        finally
-        {
-            File.Delete(folder + name + ".json");
-        }
+        // Load reads through Resources, which takes a rooted path as it is: the file stays in the test's data folder.
+        string folder = Directory.CreateDirectory(dataPath + "/Settings/").FullName;
+        JsonSettingsManager.Save("{}", "libraryTest", folder);
+        Equal("{}", JsonSettingsManager.Load("libraryTest", folder));
     }
 
     [Fact]
