@@ -214,7 +214,6 @@ public class LibraryTests : WorldTest
         var shot = new GameObject("shot").AddComponent<ScreenShotMultiRes>();
         Engine.Step();
         True(shot.gameObject == null);
-        ScreenShotMultiRes.ShotScreen();
     }
 
     [Fact]
