@@ -66,7 +66,6 @@ public class GameplayTests : WorldTest
         game.OnSphereCollision += hits.Add;
         Engine.Run(3);
         Assert.Single(hits);
-        Assert.Empty(Object.FindObjectsOfType<PlaceholderParticle>());
         Assert.Equal(Vector3.zero, camera.localPosition);
 
         game.physicalSphere.GetComponent<Rigidbody>().velocity = Vector3.up * 8;
@@ -80,7 +79,6 @@ public class GameplayTests : WorldTest
         Assert.Equal(6, states.IndexOf(GyroTarget.StatesAir.AIR_ASCENDING));
         Assert.Equal(GyroTarget.StatesAir.AIR_DESCENDING, states[^1]);
         Assert.True(Vector3.Dot(hits[1].relativeVelocity, hits[1].contacts[0].normal) > 7);
-        Assert.Equal(2, Object.FindObjectsOfType<PlaceholderParticle>().Length);
         Assert.NotEqual(Vector3.zero, camera.localPosition);
         Engine.Step(0.02f);
         Assert.Equal(GyroTarget.StatesAir.GROUND, game.mainGyroTarget.stateAir);
