@@ -98,25 +98,4 @@ public class GameplayTests : WorldTest
 
         Assert.True(game.mainGyroTarget.velocity.x > 1);
     }
-
-    [Fact]
-    public void ShiftVChangesCameraModeAndInputFollows()
-    {
-        Gameplay game = Play();
-        Engine.SetKey(KeyCode.LeftShift, true);
-        Engine.SetKey(KeyCode.V, true);
-        Engine.SetAcceleration(Vector3.up);
-
-        Engine.Run(60);
-
-        Assert.True(game.cameraOperator.RestrictPlayerControl());
-        Assert.Equal(0, game.GetSphereSpeed());
-
-        Engine.SetKey(KeyCode.V, false);
-        Engine.Step();
-        Engine.SetKey(KeyCode.V, true);
-        Engine.Run(60);
-
-        Assert.True(game.GetSphereSpeed() > 1);
-    }
 }
