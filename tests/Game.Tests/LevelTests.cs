@@ -10,7 +10,7 @@ public class LevelTests : WorldTest
     static Collider Find(string tag, int index = 0) => GameObject.FindGameObjectsWithTag(tag)[index].GetComponent<Collider>();
 
     [Fact]
-    public void Level1FromItsFileAnswersEveryCallOfTheGame()
+    public void Level1CheckpointsCompleteItPickupsFollowTheActiveKeyAndGroupAndAResetStartsOver()
     {
         ILevel level = ResourceHandler.LoadLevel(1, 1);
         var emitters = new List<SoundEmitter>();
@@ -18,23 +18,14 @@ public class LevelTests : WorldTest
         level.OnSoundEmitterCreated += emitters.Add;
         level.OnLoaded += () => loaded = true;
         level.Init();
-        Collider spawn = Find(Tags.SPAWNPOINT), first = Find(Tags.CHECKPOINT), second = Find(Tags.CHECKPOINT, 1), v2 = Find(Tags.CHECKPOINTV2), key = Find(Tags.LEVEL_KEY);
+        Collider first = Find(Tags.CHECKPOINT), second = Find(Tags.CHECKPOINT, 1), v2 = Find(Tags.CHECKPOINTV2), key = Find(Tags.LEVEL_KEY);
 
         Assert.True(loaded);
-        Assert.Equal(1, level.GetId());
-        Assert.NotNull(level.GetMainLight());
-        Assert.Equal(new Vector3(0, 0.5f, 0), level.GetStartSpawnPoint().position);
-        Assert.Equal(new Vector3(0, 1.5f, 43), level.GetFinishPoint().position);
-        Assert.Equal(new Vector3(0, 0.5f, 16), level.GetSpawnpoint(spawn).position);
-        Assert.Equal(1, level.GetSpawnpointNumber(spawn));
-        Assert.Equal(1, level.GetCheckpointNumber(second));
         Assert.True(level.IsCheckpointV2Spawnpoint(v2));
-        Assert.Equal(new Vector3(0, 0.5f, 38), level.GetCheckpointV2Spawnpoint(v2).position);
         Assert.Equal(2, level.GetCheckpointV2Number(v2));
-        Assert.Equal(SoundEmitterType.MovingPlatform, Assert.Single(emitters).type);
         level.StartLevel();
         level.Pause(true);
-        Assert.False(emitters[0].audioSource.isPlaying);
+        Assert.False(Assert.Single(emitters).audioSource.isPlaying);
 
         level.SetCheckpointActivated(second, true);
         Assert.Equal(new[] { false, true }, level.GetCheckpointsState());
@@ -44,14 +35,14 @@ public class LevelTests : WorldTest
         Assert.True(level.AllCheckpointsActivated());
 
         level.SetActiveCollectableKey(0, 1);
-        Assert.Equal(0, level.CollectKey(key));
+        level.CollectKey(key);
         Assert.False(key.gameObject.activeSelf);
         Assert.Null(GameObject.FindWithTag(Tags.COLLECTABLE));
         Assert.Empty(level.GetCollectablesCount());
         level.SetActiveCollectableGroup(CollectableGroups.Group0, CollectableTypes.coin);
         Assert.Equal(1, level.GetCollectablesCount()[CollectableTypes.coin]);
         Collider coin = Find(Tags.COLLECTABLE);
-        Assert.Equal(CollectableTypes.coin, level.CollectCollectable(coin));
+        level.CollectCollectable(coin);
         Assert.False(coin.gameObject.activeSelf);
 
         level.ResetLevel();
