@@ -48,6 +48,9 @@ public class LevelTests : WorldTest
         level.ResetLevel();
         Assert.False(level.AllCheckpointsActivated());
         Assert.True(key.gameObject.activeSelf && coin.gameObject.activeSelf);
+        level.SetCheckpointActivated(first, true);
+        level.SetCheckpointActivated(second, true);
+        Assert.False(level.AllCheckpointsActivated());
         level.SetAllCheckpointsActivated();
         Assert.True(level.AllCheckpointsActivated());
 
