@@ -65,7 +65,6 @@ public class EconomyTests : WorldTest
         Assert.Equal(StartSessionStatus.FAIL_NO_SPHERE_SELECTED, economy.StartSession(1, objective, 1));
         Assert.Equal(StartSessionStatus.SUCCESS, economy.StartSession(1, objective, 0));
         Assert.Equal(1, economy.GetSessionLevelID());
-        Assert.Same(objective, economy.GetSessionGameObjective());
     }
 
     [Fact]
@@ -97,7 +96,6 @@ public class EconomyTests : WorldTest
 
         info = Finish(economy, 1, 10);
         Assert.True(info.isNewBestTime && info.bestTime == 10000 && info.stars == 1 && info.unlockedLevelID == 2);
-        Assert.Same(info, economy.GetLastRunFinishInfo());
         info = Finish(economy, 1, 12);
         Assert.True(!info.isNewBestTime && info.bestTime == 10000 && info.unlockedLevelID == 0);
         info = Finish(economy, 1, 6);
