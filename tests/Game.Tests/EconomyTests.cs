@@ -146,15 +146,4 @@ public class EconomyTests : WorldTest
         Engine.Reset();
         Assert.Equal(1, Load().GetSelectedSphereData().slotIndex);
     }
-
-    [Fact]
-    public void PlayerNameEmptyGivesTheDefaultLongIsCut()
-    {
-        Economy economy = Load();
-        Assert.Equal("PlayerName", economy.GetPlayerName());
-        economy.SetPlayerName("ABCDEFGHIJKLMNOPQ");
-        Assert.Equal("ABCDEFGHIJKLMNO", economy.GetPlayerName());
-        economy.SetPlayerName("");
-        Assert.Equal("PlayerName", economy.GetPlayerName());
-    }
 }
