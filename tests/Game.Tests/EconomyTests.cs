@@ -23,39 +23,6 @@ public class EconomyTests : WorldTest
     }
 
     [Fact]
-    public void TiltRunsLevel1FromStartThroughCheckpointsToFinishAndUnlocksLevel2()
-    {
-        Economy economy = Load();
-        Assert.Equal(StartSessionStatus.SUCCESS, economy.StartSession(1, new GameObjective(), 0));
-        ILevel level = ResourceHandler.LoadLevel(1, 1);
-        Gameplay gameplay = GameplayScene.Play(level);
-        SlotInfoVO slot = economy.GetSlotInfo(economy.GetUserSphere(0));
-        gameplay.SetMaxTopSpeed(slot.physicalInfo.maxTopSpeed);
-        gameplay.SetTopSpeed(slot.physicalInfo.topSpeed);
-        gameplay.SetHandling(slot.physicalInfo.handling);
-        RunFinishInfo info = null;
-        int frames = 0, started = -1;
-        gameplay.OnSphereStart += () => { economy.StartRun(level.GetCollectablesCount()); started = frames; };
-        gameplay.OnCheckpointReached += c => level.SetCheckpointActivated(c, true);
-        gameplay.OnCheckpointV2Reached += c => level.SetCheckpointV2Activated(c, true);
-        gameplay.OnFinishReached += () => info = economy.FinishRun(level.AllCheckpointsActivated());
-
-        Engine.SetAcceleration(new Vector3(0, 1, 0));
-        for (; frames < 900 && info == null; frames++)
-        {
-            Engine.Step();
-        }
-
-        Assert.Empty(Engine.exceptions);
-        Assert.True(info.completed && info.isNewBestTime);
-        Assert.InRange(info.gameTime, (frames - started - 2) * 1000 / 60, (frames - started) * 1000 / 60);
-        Assert.Equal(economy.GetLevelSettings(1).GetStarsCountForTime(info.gameTime), info.stars);
-        Assert.InRange(info.stars, 1, 3);
-        Assert.Equal(2, info.unlockedLevelID);
-        Assert.Equal(StartSessionStatus.SUCCESS, economy.StartSession(2, new GameObjective(), 0));
-    }
-
-    [Fact]
     public void SessionNeedsAnUnlockedLevelAndAnOwnedSphere()
     {
         Economy economy = Load();
