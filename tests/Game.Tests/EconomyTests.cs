@@ -63,10 +63,10 @@ public class EconomyTests : WorldTest
 
         info = Finish(economy, 1, 10);
         Assert.True(info.isNewBestTime && info.bestTime == 10000 && info.stars == 1 && info.unlockedLevelID == 2);
-        info = Finish(economy, 1, 12);
-        Assert.True(!info.isNewBestTime && info.bestTime == 10000 && info.unlockedLevelID == 0);
         info = Finish(economy, 1, 6);
         Assert.True(info.isNewBestTime && info.stars == 2);
+        info = Finish(economy, 1, 12);
+        Assert.True(!info.isNewBestTime && info.bestTime == 6000 && info.stars == 1 && info.unlockedLevelID == 0);
         Assert.Equal(3, Finish(economy, 1, 5).stars);
 
         Engine.Reset();
