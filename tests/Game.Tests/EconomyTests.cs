@@ -77,7 +77,7 @@ public class EconomyTests : WorldTest
     }
 
     [Fact]
-    public void StarsOpenTheSecondArena()
+    public void StarsOpenTheSecondArenaAndItsLastLevelUnlocksNoFurtherLevel()
     {
         Economy economy = Load();
         Finish(economy, 1, 10);
@@ -88,7 +88,8 @@ public class EconomyTests : WorldTest
         Finish(economy, 1, 6);
 
         Assert.Equal(new[] { 1, 2 }, economy.GetOpenedEnvironments());
-        Assert.Equal(StartSessionStatus.SUCCESS, economy.StartSession(3, new GameObjective(), 0));
+        RunFinishInfo info = Finish(economy, 3, 20);
+        Assert.Equal((0, 3), (info.unlockedLevelID, economy.GetLastUnlockedLevelID()));
     }
 
     [Fact]
