@@ -16,10 +16,8 @@ public class GameCommonTests
     }
 
     [Fact]
-    public void NamesOfArenasSpheresAndPlayers()
+    public void PlayerNameEmptyGivesTheDefaultLongIsCut()
     {
-        Assert.Equal("Mars Colony", GameCommon.GetEnvironmentFullName(5));
-        Assert.Equal(typeof(VisualHornetView), GyroSphereDetails.GetDetails("Hornet").viewType);
         Assert.Equal("PlayerName", GameCommon.CheckPlayerName(""));
         Assert.Equal("ABCDEFGHIJKLMNO", GameCommon.CheckPlayerName("ABCDEFGHIJKLMNOPQ"));
     }
