@@ -11,6 +11,30 @@ namespace Game.Tests;
 
 public class MediatorTests : WorldTest
 {
+    private static GameUI BuildGameUI()
+    {
+        var canvas = UiScene.InactiveCanvas();
+        // Each component field of a Gyro widget gets a child, as a scene wires it.
+        var ui = (GameUI)Wire(canvas, typeof(GameUI));
+        ui.finishScreen.starsDisplay.stars = new GameObject[0];
+        ui.pauseScreen.gameObject.SetActive(false);
+        ui.finishScreen.gameObject.SetActive(false);
+        canvas.gameObject.SetActive(true);
+        return ui;
+    }
+
+    private static Component Wire(Component parent, System.Type type)
+    {
+        var go = new GameObject(type.Name);
+        go.transform.SetParent(parent.transform, false);
+        var c = go.AddComponent(type);
+        foreach (var f in type.GetFields().Where(f => type.Namespace == "Gyro" && f.FieldType.IsSubclassOf(typeof(Component)) && f.FieldType != typeof(UISHT)))
+        {
+            f.SetValue(c, Wire(c, f.FieldType));
+        }
+        return c;
+    }
+
     [Fact]
     public void AFinishKeepsANewBestRecordUploadsTheRaceAndShowsTheFinishScreen()
     {
@@ -27,7 +51,7 @@ public class MediatorTests : WorldTest
         level.SetAllCheckpointsActivated();
         var recorder = GameRecorder.Init();
         recorder.SetGyroTarget(gameplay.mainGyroTarget);
-        var ui = GameUITests.Build();
+        var ui = BuildGameUI();
         var shared = new SharedData { economy = economy, gameplay = gameplay, level = level, gameRecorder = recorder, gameUI = ui, fastestRaceManager = new FastestRaceManager(), analyticsController = new AnalyticsController() };
         string record = null;
         for (int run = 0; run < 3; run++)
