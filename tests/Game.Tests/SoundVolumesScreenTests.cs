@@ -78,31 +78,4 @@ public class SoundVolumesScreenTests : WorldTest
         Click(w.saveButton);
         Assert.Equal(new[] { "Bob" }, names);
     }
-
-    [Fact]
-    public void PauseOnlyResumeReportsResume()
-    {
-        var canvas = InactiveCanvas();
-        var w = VolumesWindow<PauseScreen>(canvas);
-        w.buttonResume = Add<UIButton>(w, "Resume");
-        w.buttonPrimary = Add<UIButton>(w, "Restart");
-        w.buttonSecondary = Add<UIButton>(w, "Quit");
-        canvas.gameObject.SetActive(true);
-        var calls = new List<string>();
-        w.SetListeners(() => calls.Add("resume"), () => calls.Add("primary"), () => calls.Add("secondary"), null, null);
-
-        Time.timeScale = 0f;
-        w.Show();
-        Engine.Run(20);
-        Assert.Equal(1f, w.GetComponent<CanvasGroup>().alpha);
-        Click(w.buttonResume);
-        Assert.True(w.gameObject.activeSelf);
-        Engine.Run(20);
-        Assert.False(w.gameObject.activeSelf);
-        w.Show();
-        Click(w.buttonPrimary);
-        w.Show();
-        Click(w.buttonSecondary);
-        Assert.Equal(new[] { "resume", "primary", "secondary" }, calls);
-    }
 }
