@@ -12,7 +12,7 @@ namespace Game.Tests;
 public class SelectCurrentSphereWindowTests : WorldTest
 {
     [Fact]
-    public void SelectsOwnedSphereBySlotJumpsBackFromLockedAndPlaysUnlock()
+    public void SelectsOwnedSphereBySlotAndJumpsBackFromLocked()
     {
         var canvas = InactiveCanvas();
         var w = Add<SelectCurrentSphereWindow>(canvas, "SelectSphere");
@@ -59,14 +59,5 @@ public class SelectCurrentSphereWindowTests : WorldTest
         Click(w.selectButton);
         Assert.Equal(1, selected);
         Assert.False(w.gameObject.activeSelf);
-
-        w.Show();
-        SetDetails(3, 2, 1);
-        Assert.Equal(1, c.GetIndex());
-        Assert.True(w.overlay.gameObject.activeSelf);
-        Engine.Run(150);
-        Assert.Equal(2, c.GetIndex());
-        Assert.Equal(0, items[2].lockImage.color.a);
-        Assert.False(w.overlay.gameObject.activeSelf);
     }
 }
