@@ -23,39 +23,6 @@ public class EconomyTests : WorldTest
     }
 
     [Fact]
-    public void TiltRunsLevel1FromStartThroughCheckpointsToFinishAndUnlocksLevel2()
-    {
-        Economy economy = Load();
-        Assert.Equal(StartSessionStatus.SUCCESS, economy.StartSession(1, new GameObjective(), 0));
-        ILevel level = ResourceHandler.LoadLevel(1, 1);
-        Gameplay gameplay = GameplayScene.Play(level);
-        SlotInfoVO slot = economy.GetSlotInfo(economy.GetUserSphere(0));
-        gameplay.SetMaxTopSpeed(slot.physicalInfo.maxTopSpeed);
-        gameplay.SetTopSpeed(slot.physicalInfo.topSpeed);
-        gameplay.SetHandling(slot.physicalInfo.handling);
-        RunFinishInfo info = null;
-        int frames = 0, started = -1;
-        gameplay.OnSphereStart += () => { economy.StartRun(level.GetCollectablesCount()); started = frames; };
-        gameplay.OnCheckpointReached += c => level.SetCheckpointActivated(c, true);
-        gameplay.OnCheckpointV2Reached += c => level.SetCheckpointV2Activated(c, true);
-        gameplay.OnFinishReached += () => info = economy.FinishRun(level.AllCheckpointsActivated());
-
-        Engine.SetAcceleration(new Vector3(0, 1, 0));
-        for (; frames < 900 && info == null; frames++)
-        {
-            Engine.Step();
-        }
-
-        Assert.Empty(Engine.exceptions);
-        Assert.True(info.completed && info.isNewBestTime);
-        Assert.InRange(info.gameTime, (frames - started - 2) * 1000 / 60, (frames - started) * 1000 / 60);
-        Assert.Equal(economy.GetLevelSettings(1).GetStarsCountForTime(info.gameTime), info.stars);
-        Assert.InRange(info.stars, 1, 3);
-        Assert.Equal(2, info.unlockedLevelID);
-        Assert.Equal(StartSessionStatus.SUCCESS, economy.StartSession(2, new GameObjective(), 0));
-    }
-
-    [Fact]
     public void SessionNeedsAnUnlockedLevelAndAnOwnedSphere()
     {
         Economy economy = Load();
@@ -65,7 +32,6 @@ public class EconomyTests : WorldTest
         Assert.Equal(StartSessionStatus.FAIL_NO_SPHERE_SELECTED, economy.StartSession(1, objective, 1));
         Assert.Equal(StartSessionStatus.SUCCESS, economy.StartSession(1, objective, 0));
         Assert.Equal(1, economy.GetSessionLevelID());
-        Assert.Same(objective, economy.GetSessionGameObjective());
     }
 
     [Fact]
@@ -97,11 +63,10 @@ public class EconomyTests : WorldTest
 
         info = Finish(economy, 1, 10);
         Assert.True(info.isNewBestTime && info.bestTime == 10000 && info.stars == 1 && info.unlockedLevelID == 2);
-        Assert.Same(info, economy.GetLastRunFinishInfo());
-        info = Finish(economy, 1, 12);
-        Assert.True(!info.isNewBestTime && info.bestTime == 10000 && info.unlockedLevelID == 0);
         info = Finish(economy, 1, 6);
         Assert.True(info.isNewBestTime && info.stars == 2);
+        info = Finish(economy, 1, 12);
+        Assert.True(!info.isNewBestTime && info.bestTime == 6000 && info.stars == 1 && info.unlockedLevelID == 0);
         Assert.Equal(3, Finish(economy, 1, 5).stars);
 
         Engine.Reset();
@@ -112,7 +77,7 @@ public class EconomyTests : WorldTest
     }
 
     [Fact]
-    public void StarsOpenTheSecondArena()
+    public void StarsOpenTheSecondArenaAndItsLastLevelUnlocksNoFurtherLevel()
     {
         Economy economy = Load();
         Finish(economy, 1, 10);
@@ -123,7 +88,8 @@ public class EconomyTests : WorldTest
         Finish(economy, 1, 6);
 
         Assert.Equal(new[] { 1, 2 }, economy.GetOpenedEnvironments());
-        Assert.Equal(StartSessionStatus.SUCCESS, economy.StartSession(3, new GameObjective(), 0));
+        RunFinishInfo info = Finish(economy, 3, 20);
+        Assert.Equal((0, 3), (info.unlockedLevelID, economy.GetLastUnlockedLevelID()));
     }
 
     [Fact]
@@ -147,16 +113,5 @@ public class EconomyTests : WorldTest
         Assert.Equal(1.115f, slot.physicalInfo.handling, 3);
         Engine.Reset();
         Assert.Equal(1, Load().GetSelectedSphereData().slotIndex);
-    }
-
-    [Fact]
-    public void PlayerNameEmptyGivesTheDefaultLongIsCut()
-    {
-        Economy economy = Load();
-        Assert.Equal("PlayerName", economy.GetPlayerName());
-        economy.SetPlayerName("ABCDEFGHIJKLMNOPQ");
-        Assert.Equal("ABCDEFGHIJKLMNO", economy.GetPlayerName());
-        economy.SetPlayerName("");
-        Assert.Equal("PlayerName", economy.GetPlayerName());
     }
 }

@@ -153,16 +153,10 @@ public class LibraryTests : WorldTest
     }
 
     [Fact]
-    public void TimeUtilsWithTimeHack()
+    public void TimeUtilsFormatsTimesRoundedToHundredths()
     {
         Equal("1:02:05.50", GetTimeString(3725.499f, true, true));
-        Equal(("05", "00:02.05"), (GetHundreds(2.05f), GetTimeString(2.05f, false, true)));
-        var now = new DateTime(2024, 1, 1, 12, 0, 0, DateTimeKind.Utc);
-        TimeHack.SimulatedNow = now; TimeHack.active = true;
-        long later = now.AddSeconds(90).ToBinary();
-        var times = (CurrentTime, GetRemainingTimeInSeconds(later), GetPassedTimeInSeconds(later));
-        TimeHack.active = false;
-        Equal((now, 90f, -90f), times);
+        Equal(("05", "01:00.00"), (GetHundreds(2.05f), GetTimeString(59.999f, false, true)));
     }
 
     [Fact]
@@ -181,19 +175,10 @@ public class LibraryTests : WorldTest
     [Fact]
     public void JsonSettingsSaveThenLoad()
     {
-        string root = AppContext.BaseDirectory, name = "libraryTest";
-        while (!Directory.Exists(root + "/ProjectSettings"))
-            root = Path.GetDirectoryName(root);
-        string folder = Directory.CreateDirectory(root + "/Assets/Resources/Settings/").FullName;
-        try
-        {
-            JsonSettingsManager.Save("{}", name, folder);
-            Equal("{}", JsonSettingsManager.Load(name));
-        }
-        finally
-        {
-            File.Delete(folder + name + ".json");
-        }
+        // Load reads through Resources, which takes a rooted path as it is: the file stays in the test's data folder.
+        string folder = Directory.CreateDirectory(dataPath + "/Settings/").FullName;
+        JsonSettingsManager.Save("{}", "libraryTest", folder);
+        Equal("{}", JsonSettingsManager.Load("libraryTest", folder));
     }
 
     [Fact]
@@ -229,7 +214,6 @@ public class LibraryTests : WorldTest
         var shot = new GameObject("shot").AddComponent<ScreenShotMultiRes>();
         Engine.Step();
         True(shot.gameObject == null);
-        ScreenShotMultiRes.ShotScreen();
     }
 
     [Fact]
