@@ -121,6 +121,11 @@ namespace Gyro
             Init();
         }
 
+        void OnDestroy()
+        {
+            TemporaryTerrain.OnTemporaryTerrainDisappeared -= OnTemporaryTerrainDisappeared;
+        }
+
 		void Update()
 		{
             if (isActive) {
@@ -156,8 +161,7 @@ namespace Gyro
 
         #region PUBLIC_METHODS
         /// <summary>
-        /// Subscribes to a static event and is never unsubscribed here, so the handler stays
-        /// registered after this object is destroyed.
+        /// Subscribes to a static event, which OnDestroy leaves again.
         /// </summary>
         void Init()
         {

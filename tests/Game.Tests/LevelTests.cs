@@ -63,6 +63,14 @@ public class LevelTests : WorldTest
     [Fact]
     public void TemporaryTerrainFallsAwayUnderTheSphereAndIsBackAfterReset()
     {
+        // A sphere destroyed before (as by a scene reload) hears no more of the terrain.
+        var old = new GameObject("OldSphere", typeof(Rigidbody), typeof(SphereCollider));
+        old.SetActive(false);
+        var oldTarget = old.AddComponent<GyroTarget>();
+        old.AddComponent<PhysicalSphere>().gyroTarget = oldTarget;
+        old.SetActive(true);
+        Object.DestroyImmediate(old);
+        oldTarget.groundNormal = Vector3.down;
         ILevel level = ResourceHandler.LoadLevel(2, 1);
         GameplayScene.Play(level);
         var terrain = Object.FindObjectOfType<TemporaryTerrain>().gameObject;
@@ -73,6 +81,7 @@ public class LevelTests : WorldTest
         }
 
         Assert.False(terrain.activeSelf);
+        Assert.Equal(Vector3.down, oldTarget.groundNormal);
         level.ResetLevel();
         Assert.True(terrain.activeSelf);
     }
