@@ -31,7 +31,7 @@ namespace CaltaLia
         /// </summary>
         public static bool IsInLayerMask(int layer, LayerMask mask)
         {
-            return ((mask.value & (1 << layer)) > 0);
+            return ((mask.value & (1 << layer)) != 0);
         }
 
         /// <summary>
@@ -78,19 +78,21 @@ namespace CaltaLia
         }
 
         /// <summary>
-        /// Only exactly 1, 2 and 3 get st, nd and rd; every other number gets th.
+        /// Numbers ending in 1, 2 and 3 get st, nd and rd, but 11, 12 and 13 (and 111 …) get th,
+        /// as every other number does.
         /// </summary>
         public static string FormatNumeral(int number)
         {
-            if (number == 1)
+            int lastTwoDigits = number % 100;
+            if (number % 10 == 1 && lastTwoDigits != 11)
             {
                 return string.Format("{0}st", number);
             }
-            else if (number == 2)
+            else if (number % 10 == 2 && lastTwoDigits != 12)
             {
                 return string.Format("{0}nd", number);
             }
-            else if (number == 3)
+            else if (number % 10 == 3 && lastTwoDigits != 13)
             {
                 return string.Format("{0}rd", number);
             }
@@ -172,6 +174,9 @@ namespace CaltaLia
             // are removed.
             var comps = parent.GetComponents<Component>();
             var badDestroys = new List<int>();
+            // A deferred Destroy leaves a component in place until the end of the frame, so the
+            // retry below leaves out those already destroyed here.
+            var destroyed = new HashSet<Component>();
 
             Type type = null;
             bool canBeDestroyed = true;
@@ -195,6 +200,7 @@ namespace CaltaLia
                     // destroy or add to bad destroys
                     if (parent.CanDestroy(type))
                     {
+                        destroyed.Add(comps[i]);
                         if (immediate)
                             MonoBehaviour.DestroyImmediate(comps[i]);
                         else
@@ -209,9 +215,10 @@ namespace CaltaLia
             for (int i = 0; i < badDestroys.Count; i++)
             {
                 // Dependants removed later in the first pass may have unblocked these, so each is
-                // checked again before logging.
-                if (parent.CanDestroy(comps[badDestroys[i]].GetType()))
+                // checked again, against the components not destroyed, before logging.
+                if (!comps.Any(c => !destroyed.Contains(c) && Requires(c.GetType(), comps[badDestroys[i]].GetType())))
                 {
+                    destroyed.Add(comps[badDestroys[i]]);
                     if (immediate)
                         MonoBehaviour.DestroyImmediate(comps[badDestroys[i]]);
                     else

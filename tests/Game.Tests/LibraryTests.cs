@@ -69,10 +69,10 @@ public class LibraryTests : WorldTest
     {
         Equal(0, ConvertVersionToInt("1.2"));
         LayerMask mask = 1 << 12 | 1;
-        True(IsInLayerMask(12, mask) && IsInLayerMask(32, mask) && !IsInLayerMask(8, mask));
+        True(IsInLayerMask(12, mask) && IsInLayerMask(32, mask) && !IsInLayerMask(8, mask) && IsInLayerMask(31, 1 << 31));
         False(TryCast(null, out string text) || TryCast(1, out long number));
         True(TryCast("a", out text) && text == "a");
-        Equal("1st 2nd 3rd 11th 21th", string.Join(" ", new[] { 1, 2, 3, 11, 21 }.Select(FormatNumeral)));
+        Equal("1st 2nd 3rd 11th 21st", string.Join(" ", new[] { 1, 2, 3, 11, 21 }.Select(FormatNumeral)));
         Equal((0.5f, 1.5f), (UnLerp(10, 20, 15), UnLerp(10, 20, 25)));
     }
 
@@ -102,6 +102,11 @@ public class LibraryTests : WorldTest
         Contains(Log(() => DestroyAllComponents(go, false, new[] { typeof(MonoBehaviour) })), l => l.Contains("Cannot destroy"));
         Engine.Step();
         Equal(3, go.GetComponents<Component>().Length);
+        // Deferred: the camera's dependant, destroyed first, no longer holds it back.
+        go = new GameObject("deferred", typeof(NeedsCamera));
+        Empty(Log(() => DestroyAllComponents(go, false)));
+        Engine.Step();
+        Equal(new Component[] { go.transform }, go.GetComponents<Component>());
     }
 
     [Fact]
