@@ -155,6 +155,11 @@ public class LibraryTests : WorldTest
         Near(new Vector3(4, 0, 4), new Vector3(t, q.x, q.z));
         True(IntersectRaySphere(ray, new Vector3(0, 0, 0.5f), 1, ref t, ref q));
         Equal((0f, Vector3.zero), (t, q));
+        var camera = new GameObject("camera").AddComponent<Camera>();
+        camera.transform.position = new Vector3(0, 0, -10);
+        var rt = new GameObject("rect").AddComponent<RectTransform>();
+        rt.position = new Vector3(2, 0, 10);
+        Near(new Vector3(0.5f, 0, -5), WorldPositionForRectTransform(rt, camera, 5));
     }
 
     [Fact]
