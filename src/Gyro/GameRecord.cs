@@ -2,6 +2,7 @@ namespace Gyro
 {	
 	using System;
 	using System.Collections.Generic;
+	using System.Globalization;
 	using System.Text;
 	using UnityEngine;
 
@@ -67,11 +68,10 @@ namespace Gyro
 				formatVersion = int.Parse(fields[currentField++]);
 				
 				sphereModel   = (GyroSphereModels)int.Parse(fields[currentField++]);
-				// float.Parse uses the current culture, while ToString("F5") in Encode writes with
-				// it too; a record written under one decimal separator may not read under another.
-				sphereHandling = float.Parse(fields[currentField++]);
-				sphereTopSpeed = float.Parse(fields[currentField++]);
-				gameTimeInSeconds = float.Parse(fields[currentField++]);
+				// Read and written with the invariant culture, so a record reads the same on any device.
+				sphereHandling = float.Parse(fields[currentField++], CultureInfo.InvariantCulture);
+				sphereTopSpeed = float.Parse(fields[currentField++], CultureInfo.InvariantCulture);
+				gameTimeInSeconds = float.Parse(fields[currentField++], CultureInfo.InvariantCulture);
 				
 				positionRezolution    = int.Parse(fields[currentField++]);
 				positionPrecision     = int.Parse(fields[currentField++]);
@@ -119,9 +119,9 @@ namespace Gyro
 			fields[currentField++] = formatVersion.ToString();
 
 			fields[currentField++] = ((int)sphereModel).ToString();
-			fields[currentField++] = sphereHandling.ToString("F5");
-			fields[currentField++] = sphereTopSpeed.ToString("F5");
-			fields[currentField++] = gameTimeInSeconds.ToString("F3");
+			fields[currentField++] = sphereHandling.ToString("F5", CultureInfo.InvariantCulture);
+			fields[currentField++] = sphereTopSpeed.ToString("F5", CultureInfo.InvariantCulture);
+			fields[currentField++] = gameTimeInSeconds.ToString("F3", CultureInfo.InvariantCulture);
 
 			fields[currentField++] = positionRezolution.ToString();
 			fields[currentField++] = positionPrecision.ToString();
@@ -158,9 +158,8 @@ namespace Gyro
 		{
 			List<Vector3> result = new List<Vector3>();
 
-			// An empty list is encoded as "", which splits into one empty field, so decoding it
-			// throws and the record is marked invalid.
-			string[] fields = encoded.Split(delimiterArray);
+			// An empty list is encoded as "", which is read back as no fields.
+			string[] fields = encoded.Length == 0 ? new string[0] : encoded.Split(delimiterArray);
 
 			foreach (string field in fields) {
 				result.Add(DecodeVector3(field, precision));

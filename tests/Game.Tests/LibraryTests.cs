@@ -260,7 +260,7 @@ public class LibraryTests : WorldTest
         False(new GameRecord("1#2#x").isValid);
         back.groundNormals.Clear();
         back = new GameRecord(back.Encode());
-        True(!back.isValid && back.positions.Count == 0);
+        True(back.isValid && back.positions.Count == 2 && back.groundNormals.Count == 0);
     }
 
     [Fact]
