@@ -22,11 +22,11 @@ public class CurrencyDisplay : UIItem
     private Tweener tweenScale;
 
     /// <summary>
-    /// Adds onto the last shown value; called before any SetValue it starts from -1.
+    /// Adds onto the last shown value; called before any SetValue it starts from 0.
     /// </summary>
     public void AddValue( int value )
 	{
-        SetValue(currentValue + value);
+        SetValue(Mathf.Max(currentValue, 0) + value);
 	}
 
     public void SetValue( int value )

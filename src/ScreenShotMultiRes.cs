@@ -204,6 +204,7 @@ public class ScreenShotMultiRes : MonoBehaviour
             camera.targetTexture = null;
             RenderTexture.active = null; // added to avoid errors
             DestroyImmediate(renderTexture);
+            DestroyImmediate(texture2D);
         }
     }
 

@@ -138,7 +138,7 @@ namespace Gyro
             
             // Tapping a locked sphere does nothing; tapping an owned one acts like the select
             // button.
-            if (carouselOptions[carousel.GetIndex()] != GyroSphereModels.LOCKED )
+            if (userSpheres[carousel.GetIndex()] != null )
             {
                 OnSelectPressed();
             }

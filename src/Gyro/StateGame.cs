@@ -167,9 +167,11 @@ namespace Gyro
 
             //Unload level.
             shared.soundController.ExitLevel();
-            // Exit assumes Enter loaded a level. If LoadLevel returned null, level is null here
-            // and so is every level call in this state.
-            level.Destroy();
+            // If LoadLevel returned null in Enter, there is no level to destroy.
+            if (level != null)
+            {
+                level.Destroy();
+            }
 
             //Unload components.
             gameplay.FinishGame();
