@@ -177,11 +177,11 @@ namespace Gyro
 			float precisionMultiplier = Mathf.Pow(10, precision);
 
 			StringBuilder builder = new StringBuilder();
-			builder.Append(Mathf.RoundToInt(vector.x * precisionMultiplier).ToString());
+			builder.Append(Mathf.RoundToInt(vector.x * precisionMultiplier).ToString(CultureInfo.InvariantCulture));
 			builder.Append(delimiterVector3);
-			builder.Append(Mathf.RoundToInt(vector.y * precisionMultiplier).ToString());
+			builder.Append(Mathf.RoundToInt(vector.y * precisionMultiplier).ToString(CultureInfo.InvariantCulture));
 			builder.Append(delimiterVector3);
-			builder.Append(Mathf.RoundToInt(vector.z * precisionMultiplier).ToString());
+			builder.Append(Mathf.RoundToInt(vector.z * precisionMultiplier).ToString(CultureInfo.InvariantCulture));
 			
 			return builder.ToString();
 		}
@@ -193,9 +193,9 @@ namespace Gyro
 			string[] fields = encoded.Split(delimiterVector3);
 
 			Vector3 vector = Vector3.zero;
-			vector.x = int.Parse(fields[0]) / precisionMultiplier;
-			vector.y = int.Parse(fields[1]) / precisionMultiplier;
-			vector.z = int.Parse(fields[2]) / precisionMultiplier;
+			vector.x = int.Parse(fields[0], CultureInfo.InvariantCulture) / precisionMultiplier;
+			vector.y = int.Parse(fields[1], CultureInfo.InvariantCulture) / precisionMultiplier;
+			vector.z = int.Parse(fields[2], CultureInfo.InvariantCulture) / precisionMultiplier;
 			
 			return vector;
 		}
