@@ -528,7 +528,7 @@ namespace Gyro
         /// giving a minimum of about 0.36.
         /// </summary>
         float GetForceAttenuator(float velocityMagnitude) {
-            float KPH = 1.0f / (topSpeed / 23.187023f);
+            float KPH = 1.0f / (topSpeed / PresetValues0.topSpeed);
             return 1 - Mathf.Tan(Mathf.Clamp(velocityMagnitude, 0, topSpeed) / 15 * KPH) / 40;
         }
 
@@ -713,7 +713,7 @@ namespace Gyro
         }
 
 		private bool IsOnSlippery() {
-			return _activeCollisions.HasCollisionWithTag("Slippery");
+			return _activeCollisions.HasCollisionWithTag(Tags.SLIPPERY);
 		}
 
         private void FireCheckpointV2TriggerEnter(Collider collider) {
@@ -757,27 +757,27 @@ namespace Gyro
         /// trigger meaning.
         /// </summary>
         void OnTriggerEnter(Collider collider) {
-            if (collider.CompareTag("Collectable"))
+            if (collider.CompareTag(Tags.COLLECTABLE))
             {
                 FireCollectableTriggerEnter(collider);
             }
-			else if (collider.CompareTag("Finish")) 
+			else if (collider.CompareTag(Tags.FINISH)) 
 			{
 				FireFinishTriggerEntered(collider);
 			}
-			else if (collider.CompareTag("CheckpointV2")) 
+			else if (collider.CompareTag(Tags.CHECKPOINTV2)) 
 			{
 				FireCheckpointV2TriggerEnter(collider);
 			}
-			else if (collider.CompareTag("Checkpoint")) 
+			else if (collider.CompareTag(Tags.CHECKPOINT)) 
 			{
 				FireCheckpointTriggerEnter(collider);
 			} 
-			else if (collider.CompareTag("Spawnpoint")) 
+			else if (collider.CompareTag(Tags.SPAWNPOINT)) 
 			{
 				FireSpawnpointTriggerEnter(collider);
 			}
-            else if (collider.CompareTag("LevelKey"))
+            else if (collider.CompareTag(Tags.LEVEL_KEY))
             {
                 FireKeyTriggerEnter(collider);
             }

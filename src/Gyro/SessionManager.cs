@@ -209,15 +209,15 @@ namespace Gyro {
             string jsonData   = JsonUtility.ToJson(this, true);
 
             logDebugMessage( "Saving Data to PlayerPrefs\n" + jsonData);
-            UserPrefs.SetString("StoredSessionManagerData", jsonData );
+            UserPrefs.SetString(PlayerPrefsKeys.STORED_SESSIONMANAGER_DATA, jsonData );
         }
 
         public void Load()
         {
             string jsonData = string.Empty;
-            if (UserPrefs.HasKey("StoredSessionManagerData"))
+            if (UserPrefs.HasKey(PlayerPrefsKeys.STORED_SESSIONMANAGER_DATA))
             {
-                jsonData = UserPrefs.GetString("StoredSessionManagerData");
+                jsonData = UserPrefs.GetString(PlayerPrefsKeys.STORED_SESSIONMANAGER_DATA);
                 logDebugMessage( "Loading Data from PlayerPrefs\n" + jsonData);
                 // Overwrites the fields in place. If the key is missing, the defaults are kept.
                 JsonUtility.FromJsonOverwrite(jsonData, this);
