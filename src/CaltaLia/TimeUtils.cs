@@ -53,8 +53,7 @@ namespace CaltaLia
         public static string GetHundreds(float timeInSeconds)
         {
             timeInSeconds = timeInSeconds.Round_();
-            var hundredths = Mathf.RoundToInt((timeInSeconds - (int)timeInSeconds) * 100).ToString("D2");
-            return hundredths;
+            return Mathf.RoundToInt((timeInSeconds - (int)timeInSeconds) * 100).ToString("D2");
         }
 
         public static string GetTimeString(float timeInSeconds, bool includeHours = false, bool includeHundreds = false, bool minutesWithTwoZeros = true)

@@ -75,7 +75,7 @@ namespace Gyro
         /// </summary>
         public static int GetGameTimeDifference(int time1, int time2)
         {
-            return Mathf.Abs(Mathf.RoundToInt((float)time1 / 10f) - Mathf.RoundToInt((float)time2 / 10f)) * 10;
+            return Mathf.Abs(Mathf.RoundToInt(time1 / 10f) - Mathf.RoundToInt(time2 / 10f)) * 10;
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace Gyro
         {
             if (timeInMilliseconds > 0)
             {
-                int convertedTime = Mathf.RoundToInt((float)timeInMilliseconds / 10f);
+                int convertedTime = Mathf.RoundToInt(timeInMilliseconds / 10f);
                 int minutes = convertedTime / 100 / 60;
                 int seconds = convertedTime / 100 - (minutes * 60);
                 int hundreds = convertedTime % 100;

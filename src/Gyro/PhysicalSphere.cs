@@ -507,9 +507,8 @@ namespace Gyro
         /// 25.5 with handling 1.25 it is 1.075.
         /// </summary>
         float GetHandlingValue() {
-            float handling = Mathf.Lerp(0, 1, relativeVelocityMagnitude / maxTopSpeed);
-            float currentHandling = Mathf.Lerp(0.9f, this.handling, handling);
-            return currentHandling;
+            float speedRatio = Mathf.Lerp(0, 1, relativeVelocityMagnitude / maxTopSpeed);
+            return Mathf.Lerp(0.9f, handling, speedRatio);
         }
 
         private void GetRelativeVelocity(out Vector3 relativeVelocity, out float relativeVelocityMagnitude) {

@@ -29,7 +29,7 @@ namespace Gyro
 
 		void Update()
 		{
-            if ((bool)gyroTarget) {
+            if (gyroTarget) {
                 transform.position = gyroTarget.position;
             }
         }
@@ -40,7 +40,7 @@ namespace Gyro
         }
 
 		public void UpdateGiro() {
-	        if ((bool)gyroTarget) {
+	        if (gyroTarget) {
                 Vector3 relativeVel = gyroTarget.relativeVelocity;
                 float relativeMagnitude = gyroTarget.relativeVelocityMagnitude;
                 Vector3 angularVel = gyroTarget.angularVelocity;
