@@ -142,19 +142,19 @@ namespace Gyro
             int gameTime = GetGameTime();
             finishedGameTime = gameTime;
             LevelDefinition level = GetLevelSettings(sessionLevelID);
-            UserLevelData user = GetUserLevelDetails(sessionLevelID);
+            UserLevelData userLevel = GetUserLevelDetails(sessionLevelID);
             var info = new RunFinishInfo { levelID = sessionLevelID, gameTime = gameTime, deathCount = deathCount, completed = allCheckpointsActivated };
             if (allCheckpointsActivated)
             {
-                if (user.bestTime == 0 || gameTime < user.bestTime)
+                if (userLevel.bestTime == 0 || gameTime < userLevel.bestTime)
                 {
-                    user.bestTime = gameTime;
-                    user.stars = level.GetStarsCountForTime(gameTime);
+                    userLevel.bestTime = gameTime;
+                    userLevel.stars = level.GetStarsCountForTime(gameTime);
                     info.isNewBestTime = true;
                 }
-                if (!inventory.levels.Contains(user))
+                if (!inventory.levels.Contains(userLevel))
                 {
-                    inventory.levels.Add(user);
+                    inventory.levels.Add(userLevel);
                 }
                 info.stars = level.GetStarsCountForTime(gameTime);
                 if (sessionLevelID == inventory.lastUnlockedLevelID && GetLevelSettings(sessionLevelID + 1) != null)
@@ -164,7 +164,7 @@ namespace Gyro
                 }
                 Save();
             }
-            info.bestTime = user.bestTime;
+            info.bestTime = userLevel.bestTime;
             lastRunFinishInfo = info;
             return info;
         }

@@ -134,9 +134,9 @@ namespace Gyro
 
         private static void BuildMenu(MenuUI menu)
         {
-            GameSettings game = GameSettings.Load();
-            int levels = game.levels.Length;
-            int spheres = game.spheres.Length;
+            GameSettings gameSettings = GameSettings.Load();
+            int levels = gameSettings.levels.Length;
+            int spheres = gameSettings.spheres.Length;
 
             MapScreen map = menu.mapScreen = Window<MapScreen>(menu, "MapScreen");
             map.levelButtons = new UIButton[levels];

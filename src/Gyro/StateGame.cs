@@ -101,11 +101,11 @@ namespace Gyro
 
                     GyroSphereModels sphereModel = pvpData.opponentModel;
                     int topSpeedLevel = GameCommon.GetVisualWheelLevel(pvpData.opponentTopSpeedLevel);
-                    int handling = GameCommon.GetVisualBodyLevel(pvpData.opponentHandlingLevel);
+                    int handlingLevel = GameCommon.GetVisualBodyLevel(pvpData.opponentHandlingLevel);
                     int energyLevel = GameCommon.GetVisualCoreLevel(pvpData.opponentEnergyLevel);
 
                     GameRecord gameRecord = GameRecordsHandler.LoadFromFile(gameRecordName);
-                    shared.gameRecordPlayer.LoadGameRecord(gameRecord, true, sphereModel, topSpeedLevel, handling, energyLevel, string.Empty);
+                    shared.gameRecordPlayer.LoadGameRecord(gameRecord, true, sphereModel, topSpeedLevel, handlingLevel, energyLevel, string.Empty);
                 }
                 else if (gameObjective.missionType == MissionTypes.PVPChallenge)
                 {
@@ -114,11 +114,11 @@ namespace Gyro
 
                     GyroSphereModels sphereModel = pvpData.opponentModel;
                     int topSpeedLevel = GameCommon.GetVisualWheelLevel(pvpData.opponentTopSpeedLevel);
-                    int handling = GameCommon.GetVisualBodyLevel(pvpData.opponentHandlingLevel);
+                    int handlingLevel = GameCommon.GetVisualBodyLevel(pvpData.opponentHandlingLevel);
                     int energyLevel = GameCommon.GetVisualCoreLevel(pvpData.opponentEnergyLevel);
 
                     GameRecord gameRecord = GameRecordsHandler.LoadFromFile(gameRecordName);
-                    shared.gameRecordPlayer.LoadGameRecord(gameRecord, true, sphereModel, topSpeedLevel, handling, energyLevel, string.Empty);
+                    shared.gameRecordPlayer.LoadGameRecord(gameRecord, true, sphereModel, topSpeedLevel, handlingLevel, energyLevel, string.Empty);
                 }
                 else if (gameObjective.missionType == MissionTypes.watchRecording)
                 {
@@ -573,9 +573,9 @@ namespace Gyro
             economy.FinishSession();
 
             MissionTypes previousMissionType = shared.economy.GetMissionForLevel(levelId);
-            var go = new GameObjective();
-            go.Set(previousMissionType, null);
-            StartSessionStatus status = economy.StartSession(levelId, go, sphereSlotIndex);
+            var gameObjective = new GameObjective();
+            gameObjective.Set(previousMissionType, null);
+            StartSessionStatus status = economy.StartSession(levelId, gameObjective, sphereSlotIndex);
 
             if (status == StartSessionStatus.SUCCESS)
             {
