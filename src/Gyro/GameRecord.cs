@@ -19,10 +19,6 @@ namespace Gyro
 		public GyroSphereModels sphereModel;		// int
 		public float sphereHandling;				// down to 5 digits (100000) - 5B
 		public float sphereTopSpeed;				// down to 5 digits (100000) - 5B
-		/// <summary>
-		/// Resolution is the number of physics frames between samples; precision is the number of
-		/// decimals kept per component.
-		/// </summary>
 		public float gameTimeInSeconds;				// stored with 3 decimals
 
 		public List<Vector3> positions;				// stored with position precision
@@ -31,6 +27,10 @@ namespace Gyro
 
 		public int formatVersion				= 1;
 		
+		/// <summary>
+		/// Resolution is the number of physics frames between samples; precision is the number of
+		/// decimals kept per component.
+		/// </summary>
 		public int positionRezolution			= 1;
 		public int positionPrecision			= 3;
 		public int angularVelocityRezolution	= 1;
